@@ -1,0 +1,37 @@
+using ZWLibrary;
+using ZwSoft.ZwCAD.ApplicationServices.Core;
+using ZwSoft.ZwCAD.DatabaseServices;
+using ZwSoft.ZwCAD.Runtime;
+
+namespace BM.Commands
+{
+    public class ZoomSelected_cmd : BM_cmd
+    {
+        /// <summary>
+        /// A pre-selection is used when present; otherwise the user is asked to select.
+        /// </summary>
+        [CommandMethod("Zoom:Selected")]
+        public static void Run()
+        {
+            var editor = Application.DocumentManager.MdiActiveDocument.Editor;
+            var psr = editor.SelectImplied();
+            if (psr.Value == null)
+            {
+                var info = SSGet.Select(Texts.get("IDS_ZoomSelectedcmd_NothingSelected_Error"));
+                // An empty or cancelled selection only prints a blank line and does not zoom.
+                if (info == null || info.Count == 0) ZWPrinter.Print("");
+                else Run(info);
+                return;
+            }
+            // Copies the ids into the collection type that Zoom.Objects takes.
+            var hash = new ObjectIdCollection(psr.Value.GetObjectIds());
+            Run(hash);
+        }
+
+        public static void Run(ObjectIdCollection items)
+        {
+            Zoom.Objects(items);
+        }
+
+    }
+}

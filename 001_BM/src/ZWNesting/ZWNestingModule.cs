@@ -1,0 +1,27 @@
+using License;
+using Z=ZwSoft.ZwCAD;
+using Library;
+using ZWLibrary;
+
+namespace ZWNesting
+{
+  public class ZWNestingModule
+  {
+    /// <summary>
+    /// The panel must be initialised before the reactor starts, since selection changes refresh it.
+    /// </summary>
+    public static void Initialize(LicenseStateComponent lic,ITextProvider Txts,ref HelpFactory helps, ref Z.Windows.PaletteSet _Panel, string helpPath)
+    {
+      ZWNesting_Panel.Initialize(lic,Txts,ref _Panel, helpPath);
+      SelectionChangedReactor.Start();
+    }
+
+    /// <summary>
+    /// Stop currently detaches nothing.
+    /// </summary>
+    public static void Terminate()
+    {
+      SelectionChangedReactor.Stop();
+    }
+  }
+}
