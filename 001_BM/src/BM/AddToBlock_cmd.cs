@@ -3,7 +3,6 @@ using ZWLibrary;
 using ZwSoft.ZwCAD.DatabaseServices;
 using ZwSoft.ZwCAD.Geometry;
 using ZwSoft.ZwCAD.Runtime;
-using ZwSoft.ZwCAD.GraphicsInterface;
 
 namespace BM
 {

@@ -104,7 +104,7 @@ namespace BM
                         // Nie obsuuguje non uniform scale bo blok musialby sie stac entita typu ellipse
                         if (!reference.ScaleFactors.IsProportional())
                         {
-                            Status = ErrorStatus.ArcDoesNotExist;
+                            Status = ErrorStatus.NotUniformlyScaledBlock;
                             tr.Commit();
                             return;
                         }                   

@@ -37,7 +37,7 @@ namespace BM
                 // The assembly is expected beside this one, in the directory of the executing
                 // assembly.
                 Assembly asm = Assembly.UnsafeLoadFrom(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\BMLP.dll");
-                resourceManager = new ResourceManager("LP.Properties.Resources", asm);
+                resourceManager = new ResourceManager("EVBERO.Properties.Resources", asm);
             }
             catch (Exception e)
             { System.Windows.Forms.MessageBox.Show(e.Message, "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Question); }

@@ -6,6 +6,7 @@ using ZWLibrary;
 using ZwSoft.ZwCAD.ApplicationServices;
 using ZwSoft.ZwCAD.DatabaseServices;
 using ZwSoft.ZwCAD.Runtime;
+using Exception = System.Exception;
 using Core = ZwSoft.ZwCAD.ApplicationServices.Core;
 
 namespace BM

@@ -5,6 +5,7 @@ using ZwSoft.ZwCAD.Colors;
 using ZwSoft.ZwCAD.Geometry;
 using ZwSoft.ZwCAD.Runtime;
 using ZwSoft.ZwCAD.Windows;
+using Core = ZwSoft.ZwCAD.ApplicationServices.Core;
 
 using ZWLibrary;
 using BM;

@@ -348,7 +348,7 @@ namespace BM
 
             command.Evaluate();
 
-            if (command.State == ChangeState.Failure)
+            if (command.State == BM_BlockReplace_cmd.Modes.CANCELED)
             {
                 IsUpdatingModel = false;
                 throw new UserBreakError();

@@ -38,10 +38,11 @@ namespace BM
                         ZWLibrary.SSGet.ClearSelection();
                         return ErrorStatus.OK;
                     }
-                    // A multi-object selection prints a message, and the loop then goes round
-                    // again.
+                    // A multi-object selection prints a message and is cleared, so the next pass
+                    // prompts.
                     if( ids.Count > 1 ) {
                         ZWPrinter.Print(Texts.get("IDS_AddToBlock_OnlyBlockIsValidForThisOperation"));
+                        ZWLibrary.SSGet.ClearSelection();
                     }
                 }
             }

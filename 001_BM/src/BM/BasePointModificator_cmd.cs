@@ -2,6 +2,7 @@ using System;
 using ZWLibrary;
 using ZwSoft.ZwCAD.DatabaseServices;
 using ZwSoft.ZwCAD.Runtime;
+using Exception = System.Exception;
 using ZwSoft.ZwCAD.Geometry;
 
 namespace BM

@@ -4,6 +4,7 @@ using ZwSoft.ZwCAD.ApplicationServices;
 using ZwSoft.ZwCAD.DatabaseServices;
 using ZwSoft.ZwCAD.Geometry;
 using ZwSoft.ZwCAD.Runtime;
+using Exception = System.Exception;
 using Core = ZwSoft.ZwCAD.ApplicationServices.Core;
 
 namespace BM

@@ -1,8 +1,8 @@
 using System;
 using ZWLibrary;
 using ZwSoft.ZwCAD.Runtime;
+using Exception = System.Exception;
 using Core = ZwSoft.ZwCAD.ApplicationServices.Core;
-using GraphicsInterface = ZwSoft.ZwCAD.GraphicsInterface;
 using DatabaseServices = ZwSoft.ZwCAD.DatabaseServices;
 using Geometry = ZwSoft.ZwCAD.Geometry;
 using ApplicationServices = ZwSoft.ZwCAD.ApplicationServices;

@@ -4,9 +4,7 @@ using ZwSoft.ZwCAD.DatabaseServices;
 using ZwSoft.ZwCAD.Geometry;
 using System.Windows.Forms;
 using System.Drawing;
-using ZwSoft.ZwCAD.Windows.Data;
 using System.ComponentModel;
-using BM.TESTS;
 using BM.Services;
 using ZwSoft.ZwCAD.Colors;
 using Library;
@@ -16,7 +14,6 @@ using ZWLibrary;
 using ZwSoft.ZwCAD.ApplicationServices;
 using ZwSoft.ZwCAD.Runtime;
 using ZwSoft.ZwCAD.EditorInput;
-using ZwSoft.ZwCAD.GraphicsInterface;
 
 namespace BM
 {

@@ -53,29 +53,6 @@ namespace GM
             return ZwSoft.ZwCAD.Runtime.ErrorStatus.OK;
         }
 
-        /// <summary>
-        /// Repeats the group prompt while the picked entities belong to no group; an empty pick
-        /// ends with KeyNotFound.
-        /// </summary>
-        protected ZwSoft.ZwCAD.Runtime.ErrorStatus SelectGroups()
-        {
-            do
-            {                
-                Select(Texts.get("IDS_GM_SelectGroup"));                
-                if (_items == null ||
-                    _items.Count == 0)
-                {
-                    return ZwSoft.ZwCAD.Runtime.ErrorStatus.KeyNotFound;
-            }
-
-                _groups = Groups.GetByItems(_items);
-                // Cleared so the group pick is not mistaken for the entities to append.
-                _items.Clear();
-            } while (_groups != null && _groups.Count <= 0);
-
-            return ZwSoft.ZwCAD.Runtime.ErrorStatus.OK;
-        }
-
         override protected void Evaluate()
         {
             if (Initialize() != ZwSoft.ZwCAD.Runtime.ErrorStatus.OK)
@@ -112,7 +89,7 @@ namespace GM
                 // message, other API errors are silent.
                 if (e.ErrorStatus == ErrorStatus.DuplicateKey)
                 {
-                    ZWPrinter.Print("IDS_GM_AlreadyInGroupErrorMessage");
+                    ZWPrinter.Print(Texts.get("IDS_GM_AlreadyInGroupErrorMessage"));
                 }
             }
             catch (System.Exception ex)

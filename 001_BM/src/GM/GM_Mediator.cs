@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ZwSoft.ZwCAD.DatabaseServices;
 using ZwSoft.ZwCAD.ApplicationServices;
+using ZWLibrary;
 
 namespace GM
 {

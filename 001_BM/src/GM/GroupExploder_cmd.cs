@@ -7,8 +7,7 @@ using ZWLibrary;
 namespace GM
 {
     /// <summary>
-    /// Breaks up groups, either passed in or all in _groups; Run() with no argument leaves _groups
-    /// null.
+    /// Breaks up groups, either passed in or picked by the user when Run() has no argument.
     /// </summary>
     class GroupExploder_cmd : GroupManipulation_cmd
     {
@@ -41,11 +40,15 @@ namespace GM
             {
                 return;
             }
+            if (_groups == null && SelectGroups() != ZwSoft.ZwCAD.Runtime.ErrorStatus.OK)
+            {
+                Finalize();
+                return;
+            }
 
             var doc = Application.DocumentManager.MdiActiveDocument;
             using(doc.LockDocument())
             {
-                // _groups is used without a null check, so callers must supply the groups.
                 foreach (var itemId in _groups)
                 {
                     GroupExpander.Explode(GroupFactory.Get((ObjectId)itemId));

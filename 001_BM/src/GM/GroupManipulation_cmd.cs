@@ -48,6 +48,29 @@ namespace GM
             GM_Mediator.UnLock();
         }
 
+        /// <summary>
+        /// Repeats the group prompt while the picked entities belong to no group; an empty pick
+        /// ends with KeyNotFound.
+        /// </summary>
+        protected ZwSoft.ZwCAD.Runtime.ErrorStatus SelectGroups()
+        {
+            do
+            {                
+                Select(Texts.get("IDS_GM_SelectGroup"));                
+                if (_items == null ||
+                    _items.Count == 0)
+                {
+                    return ZwSoft.ZwCAD.Runtime.ErrorStatus.KeyNotFound;
+            }
+
+                _groups = Groups.GetByItems(_items);
+                // Cleared so the group pick is not mistaken for the entities the command acts on.
+                _items.Clear();
+            } while (_groups != null && _groups.Count <= 0);
+
+            return ZwSoft.ZwCAD.Runtime.ErrorStatus.OK;
+        }
+
         protected virtual void Select(string prompt)
         {
             if (!License.IsActive())
@@ -62,9 +85,9 @@ namespace GM
                 {
                     ZwSoft.ZwCAD.Internal.Utils.SetFocusToDwgView();
 
-                    // Switches pick mode to whole sets for the prompt; the previous mode is
+                    // Switches pick mode to single objects for the prompt; the previous mode is
                     // restored in finally.
-                    _pickmem.SetMode(PickStyle.modes.Sets);
+                    _pickmem.SetMode(PickStyle.modes.Single);
                     
                     // Cleared so an older selection does not get merged into the new prompt.
                     SSGet.ClearSelection();

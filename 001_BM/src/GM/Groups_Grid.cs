@@ -8,6 +8,7 @@ using System.Linq;
 using System.Windows.Forms;
 using ZWLibrary;
 using ZwSoft.ZwCAD.Runtime;
+using Exception = System.Exception;
 using Extents3d = ZwSoft.ZwCAD.DatabaseServices.Extents3d;
 
 namespace GM
@@ -379,7 +380,7 @@ namespace GM
                 return ZwSoft.ZwCAD.DatabaseServices.ObjectId.Null;
 
 
-            return new ZWObjectId(c.Value.ToString()).Id;
+            return new ZWObjectId(c.Value.ToString()).Id();
         }
 
         public ZwSoft.ZwCAD.DatabaseServices.ObjectId GetId(DataGridViewRow row)

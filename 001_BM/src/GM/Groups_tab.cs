@@ -47,7 +47,7 @@ namespace GM
             _pickstyle_check.Text = Texts.get("IDS_GroupOnOff");
             // CheckedChanged is already wired, so setting Checked here calls SetMode and writes
             // the mode just read back.
-            if (new PickStyle().GetMode() == PickStyle.modes.GroupsOn)
+            if (new PickStyle().GetMode() == PickStyle.modes.Group)
             {
                 _pickstyle_check.CheckState = CheckState.Checked;
             }
@@ -136,11 +136,11 @@ namespace GM
         {
             if (_pickstyle_check.CheckState == CheckState.Checked)
             {
-                new PickStyle().SetMode(PickStyle.modes.GroupsOn);
+                new PickStyle().SetMode(PickStyle.modes.Group);
             }
             else
             {
-                new PickStyle().SetMode(PickStyle.modes.GroupsOff);
+                new PickStyle().SetMode(PickStyle.modes.Single);
             }
         }
 

@@ -8,7 +8,7 @@ using ZWLibrary;
 namespace GM
 {
     /// <summary>
-    /// Removes selected entities from groups; the group list must come from the caller.
+    /// Removes selected entities from groups; the groups come from the caller or from a pick.
     /// </summary>
     class RemoveEntFromGroup_cmd : GroupManipulation_cmd
     {
@@ -35,8 +35,15 @@ namespace GM
                 return e;
             }
 
-            // Unlike the append command, no group prompt exists here, so Run() without groups
-            // leaves _groups null.
+            // Only prompt for groups when none were passed in, as the append command does.
+            if (_groups == null)
+            {
+                e = SelectGroups();
+                if (e != ZwSoft.ZwCAD.Runtime.ErrorStatus.OK)
+                {
+                    return e;
+                }
+            }
             Select(Texts.get("IDS_SelectEntitiesToRemoveFromGroup"));
 
             return ZwSoft.ZwCAD.Runtime.ErrorStatus.OK;
@@ -49,7 +56,6 @@ namespace GM
                 return;
             }
 
-            // Only the entity selection is checked; _groups is iterated without a null check.
             if (!IsInitialized())
             {
                 return;

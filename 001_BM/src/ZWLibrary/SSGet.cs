@@ -13,7 +13,7 @@ namespace ZWLibrary
     {
         private string _prompt;
         private PromptSelectionResult _selset;
-        private SSGet()
+        public SSGet()
         {
             _prompt = "";
         }
@@ -62,6 +62,53 @@ namespace ZWLibrary
             PromptSelectionOptions opts = new PromptSelectionOptions();
             opts.MessageForAdding = _prompt;
             _selset = acDoc.Editor.GetSelection(opts);                
+        }
+        /// <summary>
+        /// Prompts the user to select objects of one DXF type, e.g. "Viewport"; the ids are then
+        /// in Items. Returns the prompt's status.
+        /// </summary>
+        public PromptStatus AskFor(string prompt, string dxfName)
+        {
+            _prompt = prompt;
+            var acDoc = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+            PromptSelectionOptions opts = new PromptSelectionOptions();
+            opts.MessageForAdding = _prompt;
+            // DXF type names are upper case in the drawing.
+            var filter = new SelectionFilter(new TypedValue[] { new TypedValue((int)DxfCode.Start, dxfName.ToUpperInvariant()) });
+            _selset = acDoc.Editor.GetSelection(opts, filter);
+            return _selset.Status;
+        }
+        /// <summary>
+        /// The ids the last AskFor selected; null before it, or when it got nothing.
+        /// </summary>
+        public ObjectIdCollection Items
+        {
+            get
+            {
+                if (_selset == null || _selset.Status != PromptStatus.OK || _selset.Value == null)
+                    return null;
+                return new ObjectIdCollection(_selset.Value.GetObjectIds());
+            }
+        }
+        /// <summary>
+        /// Every block reference in the current space (tables are not block references here).
+        /// </summary>
+        public static ObjectIdCollection AllBlockReferences()
+        {
+            var db = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
+            var ids = new ObjectIdCollection();
+            using (var tr = db.TransactionManager.StartTransaction())
+            {
+                var space = (BlockTableRecord)tr.GetObject(db.CurrentSpaceId, OpenMode.ForRead);
+                foreach (ObjectId id in space)
+                {
+                    var obj = tr.GetObject(id, OpenMode.ForRead);
+                    if (obj is BlockReference && !(obj is Table))
+                        ids.Add(id);
+                }
+                tr.Commit();
+            }
+            return ids;
         }
         /// <summary>
         /// An empty collection returns early and leaves the current selection as it is.

@@ -12,6 +12,9 @@ namespace ZWNesting
     /// </summary>
     public static void Initialize(LicenseStateComponent lic,ITextProvider Txts,ref HelpFactory helps, ref Z.Windows.PaletteSet _Panel, string helpPath)
     {
+      ZWNesting_cmd_base.License = lic;
+      ZWNesting_cmd_base.Texts = Txts;
+      ZWNesting_cmd_base.Helps = helps;
       ZWNesting_Panel.Initialize(lic,Txts,ref _Panel, helpPath);
       SelectionChangedReactor.Start();
     }

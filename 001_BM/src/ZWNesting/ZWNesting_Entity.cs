@@ -35,9 +35,9 @@ namespace ZWNesting
             {
                 new TypedValue((int) DxfCode.ExtendedDataRegAppName, _LABEL),
                 new TypedValue((int) DxfCode.ExtendedDataAsciiString, _COUNT),
-                new TypedValue((int) DxfCode.ExtendedDataInteger16, copies),
+                new TypedValue((int) DxfCode.ExtendedDataInteger16, (short)copies),
                 new TypedValue((int) DxfCode.ExtendedDataAsciiString, _ROTABLE),
-                new TypedValue((int) DxfCode.ExtendedDataInteger16, allowcheck)
+                new TypedValue((int) DxfCode.ExtendedDataInteger16, (short)(allowcheck ? 1 : 0))
             }); //данные для записи - имя, число штук, разрешение поворота
 
             // Data is stored under the same application name that Copies and Rotable read back.

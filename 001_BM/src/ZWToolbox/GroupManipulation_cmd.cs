@@ -2,7 +2,6 @@ using System;
 using Library;
 using ZWLibrary;
 using ZwSoft.ZwCAD.DatabaseServices;
-using static ZwSoft.ZwCAD.Runtime.Utils;
 using static ZwSoft.ZwCAD.ApplicationServices.Core.Application;
 
 namespace ZWToolbox
@@ -39,7 +38,7 @@ namespace ZWToolbox
                 {
                     // The pick mode changed here is always undone by Restore in the finally block,
                     // even on cancel or an exception.
-                    _pickmem.SetMode(PickStyle.modes.ps_NoImplied);
+                    _pickmem.SetMode(PickStyle.modes.Single);
                     SSGet.ClearSelection();
                     var collection = SSGet.Select(prompt);
                     // A cancelled or empty pick skips Evaluate and keeps _items from the previous

@@ -43,6 +43,15 @@ namespace ZWToolbox
             UserPC.LicenseReader lr = new UserPC.LicenseReader(new ZWToolbox2027());
             lr.Check();
             lic = lr.GetState();
+            Initialize(lic);
+        }
+
+        /// <summary>
+        /// The start behind the licence check; Initialize() hands it the state it read.
+        /// </summary>
+        internal void Initialize(LicenseStateComponent state)
+        {
+            lic = state;
 
             // With an inactive licence, initialization stops here: no texts, help, panel or
             // modules are set up.
@@ -79,7 +88,7 @@ namespace ZWToolbox
             BM_Reactors.Terminate();
             GM.GM_Module_mem.Terminate();
             ZWNestingModule.Terminate();
-            ZWNestingModule.Terminate();
+            ZWMetric_Module.Terminate();
         }
     }
 }

@@ -1,6 +1,5 @@
 using ZwSoft.ZwCAD.Windows;
 using ZwSoft.ZwCAD.Runtime;
-using static ZwSoft.ZwCAD.Runtime.Utils;
 using static ZwSoft.ZwCAD.ApplicationServices.Core.Application;
 
 namespace ZWToolbox

@@ -30,7 +30,7 @@ namespace ZWToolbox
 			}
 
 			Helps.newCommandHelp(cmdName()).Define();
-			return ErrorStatus.NoErrors;
+			return ErrorStatus.OK;
 			
 		}
 

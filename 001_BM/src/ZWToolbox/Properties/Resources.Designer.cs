@@ -46,5 +46,15 @@ namespace ZWToolbox.Properties {
                 resourceCulture = value;
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon.
+        /// </summary>
+        internal static global::System.Drawing.Icon AIRobot {
+            get {
+                object obj = ResourceManager.GetObject("AIRobot", resourceCulture);
+                return ((global::System.Drawing.Icon)(obj));
+            }
+        }
     }
 }
