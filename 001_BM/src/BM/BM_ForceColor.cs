@@ -26,6 +26,7 @@ namespace BM
             if (reference == null) return;
             var def = tr.GetObject(reference.BlockTableRecord, OpenMode.ForRead) as BlockTableRecord;
             if (def == null) return;
+            reference.Color = Color;
 
             foreach (var attribs in reference.AttributeCollection)
                 ((Entity) tr.GetObject((ObjectId) attribs, OpenMode.ForWrite)).Color = Color;

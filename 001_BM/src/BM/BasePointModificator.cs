@@ -92,14 +92,9 @@ namespace BM
 
                             transformEntities(tr);
 
-                            // A world-space offset is divided by the reference scale to get
-                            // definition units. For example, offset (10,4,0) with scale (2,2,1)
-                            // gives (5,2,0).
-                            Vector3d transVector = NewOrigin - Position;
-                            Vector3d RefTransVector = new Vector3d(
-                                transVector.X / _reference.ScaleFactors.X,
-                                transVector.Y / _reference.ScaleFactors.Y,
-                                transVector.Z / _reference.ScaleFactors.Z);
+                            // The new base point in definition units: the opposite of the shift
+                            // given to the definition's entities.
+                            Vector3d RefTransVector = new Vector3d(-X, -Y, 0);
 
                             /// All the geometry is transformed but the position point does not move so its updated:
 
@@ -135,13 +130,12 @@ namespace BM
         }
 
         /// <summary>
-        /// Every reference to this definition, including nested ones, is moved by the offset scaled
-        /// by its own factors so the geometry stays in place. Attributes are moved back by the
-        /// unscaled offset. A reference that fails is skipped silently, and the loop continues.
+        /// Every reference to this definition, including nested ones, is moved by the offset turned
+        /// and scaled by its own transform so the geometry stays in place. Attributes are moved back
+        /// by the same amount. A reference that fails is skipped silently, and the loop continues.
         /// </summary>
         private void moveReferences(Transaction tr, Vector3d transVector)
         {
-            Matrix3d rDisplacement = Matrix3d.Displacement(-transVector);
             ObjectIdCollection blockReferencesIds = _def.GetBlockReferenceIds(true, true);
             foreach (ObjectId brId in blockReferencesIds)
             {
@@ -154,15 +148,13 @@ namespace BM
                     ObjectId idBTR = br.BlockTableRecord;
                     if (!idBTR.Equals(_def.ObjectId))
                         continue;
-                    transformM = Matrix3d.Displacement(new Vector3d(transVector.X * br.ScaleFactors.X,
-                                                                    transVector.Y * br.ScaleFactors.Y,
-                                                                    transVector.Z * br.ScaleFactors.Z));
+                    transformM = Matrix3d.Displacement(transVector.TransformBy(br.BlockTransform));
                     br.TransformBy(transformM);
                     AttributeCollection attCol = br.AttributeCollection;
                     foreach (ObjectId id in attCol)
                     {
                         AttributeReference attRef = tr.GetObject(id, OpenMode.ForWrite, false) as AttributeReference;
-                        attRef.TransformBy(rDisplacement);
+                        attRef.TransformBy(transformM.Inverse());
                     }
                 }
                 catch (System.Exception)

@@ -57,11 +57,13 @@ namespace GM
         {
             if (Initialize() != ZwSoft.ZwCAD.Runtime.ErrorStatus.OK)
             {
+                Finalize();
                 return;
             }
 
             if (!IsInitalized())
             {
+                Finalize();
                 return;
             }
 
@@ -97,8 +99,7 @@ namespace GM
                 ZWPrinter.Print(ex);
             }
 
-            // Also reached after a caught exception, so the mediator lock is released; the early
-            // returns above skip it.
+            // Also reached after a caught exception, so the mediator lock is released.
             Finalize();
         }
 

@@ -53,11 +53,13 @@ namespace GM
         {
             if (Initialize() != ZwSoft.ZwCAD.Runtime.ErrorStatus.OK)
             {
+                Finalize();
                 return;
             }
 
             if (!IsInitialized())
             {
+                Finalize();
                 return;
             }
 

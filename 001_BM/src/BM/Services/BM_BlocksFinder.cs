@@ -98,8 +98,10 @@ namespace BM.Services
                 try
                 {
                     var current = tr.GetObject(item, OpenMode.ForRead);
-                    // Table objects are skipped before the BlockReference cast.
+                    // Table objects are skipped before the BlockReference cast, and so are the
+                    // excluded blocks the panels never show.
                     if (current is Table) continue;
+                    if (current is BlockReference reference && BM_ExcludedBlocks.Has(reference)) continue;
                     var readItem = Read(current as BlockReference, tr);
                     list.Add(readItem);
                 }
@@ -152,8 +154,8 @@ namespace BM.Services
         }
 
         /// <summary>
-        /// Lists every block table record, including layout and anonymous ones; an exception
-        /// part-way returns what was read so far.
+        /// Lists every block table record but the layouts and the excluded blocks, anonymous ones
+        /// included; an exception part-way returns what was read so far.
         /// </summary>
         public List<BM.Model.BM_DefinitionDTO> GetDefinitions()
         {
@@ -167,7 +169,9 @@ namespace BM.Services
                     var blockTable = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForRead);
                     foreach (ObjectId blockId in blockTable)
                     {
-                        var block = Read((BlockTableRecord)tr.GetObject(blockId, OpenMode.ForRead));
+                        var record = (BlockTableRecord)tr.GetObject(blockId, OpenMode.ForRead);
+                        if (BM_ExcludedBlocks.Has(record)) continue;
+                        var block = Read(record);
                         list.Add(block);
                     }
                     tr.Commit();
