@@ -315,7 +315,8 @@ namespace ZwSoft.ZwCAD.DatabaseServices
             _owner = owner;
         }
 
-        private List<AttributeReference> Live => _owner.Attributes.Where(a => !a.IsErased).ToList();
+        // An erased reference still lists the attributes erased with it (opened with openErased).
+        private List<AttributeReference> Live => _owner.Attributes.Where(a => _owner.IsErased || !a.IsErased).ToList();
         public int Count => Live.Count;
         public ObjectId this[int index] => Live[index].ObjectId;
 

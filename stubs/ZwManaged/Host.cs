@@ -47,6 +47,7 @@ namespace ZwSoft.ZwCAD.StandIn
             // The block editor is not here: opening and closing it only matter through CommandEnded.
             Add("BEDIT", () => { });
             Add("BCLOSE", () => { });
+            Add("ERASE", Erase);
         }
 
         /// <summary>Registers every [CommandMethod] of the assembly by its global name (case-insensitive).
@@ -201,6 +202,20 @@ namespace ZwSoft.ZwCAD.StandIn
             {
                 _running--;
             }
+        }
+
+        /// <summary>ERASE: the pick set (or a selection) is erased.</summary>
+        private static void Erase()
+        {
+            Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
+            PromptSelectionResult selection = ed.SelectImplied();
+            if (selection.Value == null)
+                selection = ed.GetSelection();
+            if (selection.Status != PromptStatus.OK)
+                return;
+            ed.SetImpliedSelection(null);
+            foreach (ObjectId id in selection.Value.GetObjectIds())
+                ((Entity)id.Target).Erase();
         }
 
         /// <summary>COPYCLIP: the pick set (or a selection) to the host clipboard, as detached copies.</summary>

@@ -29,17 +29,7 @@ namespace ZWLibrary
             {
                 using (var tr = doc.Database.TransactionManager.StartTransaction())
                 {
-                    foreach (ObjectId id in _ids)
-                    {
-                        if (!id.IsValid)
-                            continue;
-                        var obj = tr.GetObject(id, OpenMode.ForRead, true);
-                        if (obj.IsErased)
-                            continue;
-                        if (!obj.IsWriteEnabled)
-                            obj.UpgradeOpen();
-                        obj.Erase();
-                    }
+                    new Erasor(_ids).Run(tr);
                     tr.Commit();
                 }
             }
