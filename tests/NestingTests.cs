@@ -106,7 +106,7 @@ namespace ZWToolbox.Tests
         }
 
         [Fact]
-        public void StopAndTTLeaveThePickSetAndTheTabAsTheyAre()
+        public void StopDetachesTheTabAndTTLeavesThePickSet()
         {
             Cad.Start();
             Cad.Run("ZWNesting:SelectionChanged_Start");
@@ -117,9 +117,9 @@ namespace ZWToolbox.Tests
 
             Assert.Equal("", output);
             Assert.Equal(new[] { circle }, Application.DocumentManager.MdiActiveDocument.Editor.SelectImplied().Value.GetObjectIds());
-            // Stop detaches nothing: the tab still follows the selection.
+            // The tab no longer follows the selection.
             Select(circle, other);
-            Assert.Equal("Selected: (2) objects", Tab()[0]);
+            Assert.Equal("Selected: (1) object", Tab()[0]);
         }
     }
 }

@@ -35,8 +35,12 @@ namespace ZWNesting
       }
       
     }
+    /// <summary>
+    /// Detaches from the document active at call time, as Start attaches to it.
+    /// </summary>
     public static void Stop()
     {
+      Z.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.ImpliedSelectionChanged -= OnSelectionChanged;
     }
     /// <summary>
     /// Neither this nor the removal handler is attached anywhere in this class.

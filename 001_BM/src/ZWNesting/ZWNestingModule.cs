@@ -20,7 +20,7 @@ namespace ZWNesting
     }
 
     /// <summary>
-    /// Stop currently detaches nothing.
+    /// Detaches the selection reactor from the active document.
     /// </summary>
     public static void Terminate()
     {
