@@ -204,13 +204,18 @@ namespace ZwSoft.ZwCAD.StandIn
             }
         }
 
+        /// <summary>The pick set, or else a typed selection.</summary>
+        private static PromptSelectionResult PickSetOrSelection(Editor ed)
+        {
+            PromptSelectionResult selection = ed.SelectImplied();
+            return selection.Value == null ? ed.GetSelection() : selection;
+        }
+
         /// <summary>ERASE: the pick set (or a selection) is erased.</summary>
         private static void Erase()
         {
             Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
-            PromptSelectionResult selection = ed.SelectImplied();
-            if (selection.Value == null)
-                selection = ed.GetSelection();
+            PromptSelectionResult selection = PickSetOrSelection(ed);
             if (selection.Status != PromptStatus.OK)
                 return;
             ed.SetImpliedSelection(null);
@@ -222,9 +227,7 @@ namespace ZwSoft.ZwCAD.StandIn
         private static void CopyClip()
         {
             Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
-            PromptSelectionResult selection = ed.SelectImplied();
-            if (selection.Value == null)
-                selection = ed.GetSelection();
+            PromptSelectionResult selection = PickSetOrSelection(ed);
             if (selection.Status != PromptStatus.OK)
                 return;
             Clipboard.Clear();
