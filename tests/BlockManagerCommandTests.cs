@@ -113,6 +113,18 @@ namespace ZWToolbox.Tests
         }
 
         [Fact]
+        public void AddToBlockThatFailsOnAPreSelectedLineErasesNothing()
+        {
+            var (def, _, _) = TwoReferences();
+            ObjectId w1 = Cad.Line(0, 0, 5, 5), w2 = Cad.Line(1, 1, 6, 6);
+            PreSelect(w1);
+            string output = Cad.Run("BlockManager:AddToBlock", Cad.Handle(w2));
+            Assert.Contains("InvalidCastException", output);
+            Assert.False(Cad.Open<Entity>(w2).IsErased);
+            Assert.Equal(2, Cad.Open<BlockTableRecord>(def).Cast<ObjectId>().Count());
+        }
+
+        [Fact]
         public void AddToBlockWithSeveralObjectsPreSelectedSaysSoAndPrompts()
         {
             var (_, plain, turned) = TwoReferences();

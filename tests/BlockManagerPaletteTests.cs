@@ -7,6 +7,7 @@ using BM;
 using Xunit;
 using ZwSoft.ZwCAD.ApplicationServices;
 using ZwSoft.ZwCAD.DatabaseServices;
+using ZwSoft.ZwCAD.EditorInput;
 using ZwSoft.ZwCAD.Geometry;
 using Application = ZwSoft.ZwCAD.ApplicationServices.Application;
 
@@ -171,6 +172,27 @@ namespace ZWToolbox.Tests
             Application.DocumentManager.MdiActiveDocument.Editor.SetImpliedSelection(new[] { r3 });
             Assert.Equal(new[] { Refs.GetRow(r3) }, Refs.SelectedRows.Cast<DataGridViewRow>());
             Assert.Equal(new[] { "A,x,1", "B,z,1" }, Rows(RefAttributes, "Tag", "Text", "Count"));
+        }
+
+        [Fact]
+        public void ADrawingSelectionWithoutARowLeavesTheFilteredRowsSelectingTheDrawing()
+        {
+            Cad.Start();
+            ObjectId door = Square("Door");
+            ObjectId d1 = Cad.Insert(door, 0, 0), d2 = Cad.Insert(door, 5, 0), wall = Cad.Insert(Square("Wall"), 9, 0);
+            Editor editor = Application.DocumentManager.MdiActiveDocument.Editor;
+            var filter = (TextBox)RefTab.Controls["_filters"];
+            try
+            {
+                filter.Text = "Doo*";
+                editor.SetImpliedSelection(new[] { wall });
+                Select(Refs, Refs.GetRow(d2));
+                Assert.Equal(new[] { d2 }, editor.SelectImplied().Value.GetObjectIds());
+            }
+            finally
+            {
+                filter.Text = "";
+            }
         }
 
         [Fact]

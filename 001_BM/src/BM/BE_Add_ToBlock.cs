@@ -122,6 +122,7 @@ namespace BM
                         Matrix3d unrotate = Matrix3d.Rotation(-reference.Rotation, reference.Normal, block.Origin);
                         items.TransformBy(unrotate, tr);
                         block.Insert(Items);
+                        Status = ErrorStatus.OK;
                     }
                     catch (System.Exception ex)
                     {
@@ -130,10 +131,6 @@ namespace BM
 
                     tr.Commit();
                 }
- 
-                // Also set when the catch above reports an exception, so OK does not prove the
-                // items were inserted.
-                Status = ErrorStatus.OK;
             }
         }
 

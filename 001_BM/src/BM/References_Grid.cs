@@ -210,9 +210,9 @@ namespace BM
             Dictionary<string, int> handles = GetHandlesMap();
             foreach (BM_ReferenceDTO reference in dtos)
             {
-                // Every handle must already have a row; an unknown handle throws
-                // KeyNotFoundException out of this method.
-                DataGridViewRow row = Rows[handles[reference.Handle]];
+                // A reference without a row (e.g. filtered out) is skipped.
+                if (!handles.TryGetValue(reference.Handle, out int index)) { continue; }
+                DataGridViewRow row = Rows[index];
                 row.Selected = true;
                 if (first > row.Index) { first = row.Index; }
             }
