@@ -1,4 +1,3 @@
-using System;
 using ZwSoft.ZwCAD.ApplicationServices;
 using ZwSoft.ZwCAD.DatabaseServices;
 
@@ -22,7 +21,7 @@ namespace ZWLibrary
         /// </summary>
         public void SetName(string name)
         {
-            if (!isValid(name))
+            if (!GroupExpander.NameIsValid(name))
             {
                 ZWPrinter.Print("\nInvalid block name: " + name);
                 return;
@@ -53,21 +52,6 @@ namespace ZWLibrary
                 definition.UpgradeOpen();
                 definition.Name = name;
                 tr.Commit();
-            }
-        }
-
-        private static bool isValid(string name)
-        {
-            if (string.IsNullOrWhiteSpace(name))
-                return false;
-            try
-            {
-                SymbolUtilityServices.ValidateSymbolName(name, false);
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
             }
         }
     }
