@@ -12,9 +12,6 @@ namespace ZWToolbox.Tests
     /// <summary>The BM commands typed at the host, behind the licence.</summary>
     public class BlockManagerCommandTests
     {
-        static void PreSelect(params ObjectId[] ids) =>
-            Application.DocumentManager.MdiActiveDocument.Editor.SetImpliedSelection(ids);
-
         /// <summary>The lines a reference shows on screen, as "x1,y1-x2,y2" rounded, sorted.</summary>
         static string[] Shown(ObjectId reference)
         {
@@ -52,7 +49,7 @@ namespace ZWToolbox.Tests
             Assert.Equal(new[] { "2,5-6,9" }, Shown(first.ObjectId));
 
             ObjectId c = Cad.Line(-1, 1, 1, 1);
-            PreSelect(c);
+            Cad.Select(c);
             Cad.Run("BlockManager:CreateBlock");
             var second = Cad.ModelSpace().OfType<BlockReference>().Last();
             Assert.Equal("Block2", second.Name);
@@ -117,7 +114,7 @@ namespace ZWToolbox.Tests
         {
             var (def, _, _) = TwoReferences();
             ObjectId w1 = Cad.Line(0, 0, 5, 5), w2 = Cad.Line(1, 1, 6, 6);
-            PreSelect(w1);
+            Cad.Select(w1);
             string output = Cad.Run("BlockManager:AddToBlock", Cad.Handle(w2));
             Assert.Contains("InvalidCastException", output);
             Assert.False(Cad.Open<Entity>(w2).IsErased);
@@ -129,7 +126,7 @@ namespace ZWToolbox.Tests
         {
             var (_, plain, turned) = TwoReferences();
             ObjectId line = Cad.Line(10, 0, 10, 5);
-            PreSelect(plain, turned);
+            Cad.Select(plain, turned);
             string output = Cad.Run("BlockManager:AddToBlock", Cad.Handle(plain), Cad.Handle(line));
             Assert.Contains(Message("IDS_AddToBlock_OnlyBlockIsValidForThisOperation"), output);
             Assert.Contains(Message("IDS_AddToBlock_PromptForBlock"), output);
@@ -183,13 +180,13 @@ namespace ZWToolbox.Tests
             Cad.Start();
             var editor = Application.DocumentManager.MdiActiveDocument.Editor;
             ObjectId a = Cad.Line(100, 100, 120, 100), b = Cad.Line(100, 90, 100, 110);
-            PreSelect(a, b);
+            Cad.Select(a, b);
             Cad.Run("Zoom:Selected");
             ViewTableRecord view = editor.GetCurrentView();
             Assert.Equal(new Point2d(110, 100), view.CenterPoint);
             Assert.True(view.Width >= 20 && view.Height >= 20);
 
-            PreSelect();
+            Cad.Select();
             Cad.Run("Zoom:Selected", Cad.Handle(b));
             Assert.Equal(new Point2d(100, 100), editor.GetCurrentView().CenterPoint);
             Cad.Run("Zoom:Selected", "");
@@ -207,7 +204,7 @@ namespace ZWToolbox.Tests
             {
                 foreach (string command in new[] { "CreateBlock", "ExplodeBlock", "AddToBlock", "ReBase", "ForceColor" })
                 {
-                    PreSelect(line, plain);
+                    Cad.Select(line, plain);
                     string output = Cad.Run("BlockManager:" + command, "1", Cad.Handle(plain), Cad.Handle(line), "5,5", "");
                     Assert.DoesNotContain(":", output);
                 }

@@ -7,7 +7,6 @@ using BM;
 using Xunit;
 using ZwSoft.ZwCAD.ApplicationServices;
 using ZwSoft.ZwCAD.DatabaseServices;
-using ZwSoft.ZwCAD.EditorInput;
 using ZwSoft.ZwCAD.Geometry;
 using Application = ZwSoft.ZwCAD.ApplicationServices.Application;
 
@@ -163,13 +162,13 @@ namespace ZWToolbox.Tests
             ObjectId r1 = Cad.Insert(tag, 0, 0, 1, 0, "x", "y"), r2 = Cad.Insert(tag, 5, 0, 1, 0, "x", "x");
             ObjectId r3 = Cad.Insert(tag, 9, 0, 1, 0, "x", "z");
             Select(Refs, Refs.GetRow(r1), Refs.GetRow(r2));
-            Assert.Equal(new[] { r1, r2 }, Application.DocumentManager.MdiActiveDocument.Editor.SelectImplied().Value.GetObjectIds());
+            Assert.Equal(new[] { r1, r2 }, Cad.Selected());
             Assert.Equal(new[] { "A,x,2", "B,y,1", "B,x,1" }, Rows(RefAttributes, "Tag", "Text", "Count"));
             // The edited tag only, on the selected references only.
             Assert.True(Edit(RefAttributes, Cell(RefAttributes, "x"), "new"));
             Assert.Equal(new[] { "new", "y", "new", "x", "x", "z" }, new[] { r1, r2, r3 }.SelectMany(Texts));
 
-            Application.DocumentManager.MdiActiveDocument.Editor.SetImpliedSelection(new[] { r3 });
+            Cad.Select(r3);
             Assert.Equal(new[] { Refs.GetRow(r3) }, Refs.SelectedRows.Cast<DataGridViewRow>());
             Assert.Equal(new[] { "A,x,1", "B,z,1" }, Rows(RefAttributes, "Tag", "Text", "Count"));
         }
@@ -180,14 +179,13 @@ namespace ZWToolbox.Tests
             Cad.Start();
             ObjectId door = Square("Door");
             ObjectId d1 = Cad.Insert(door, 0, 0), d2 = Cad.Insert(door, 5, 0), wall = Cad.Insert(Square("Wall"), 9, 0);
-            Editor editor = Application.DocumentManager.MdiActiveDocument.Editor;
             var filter = (TextBox)RefTab.Controls["_filters"];
             try
             {
                 filter.Text = "Doo*";
-                editor.SetImpliedSelection(new[] { wall });
+                Cad.Select(wall);
                 Select(Refs, Refs.GetRow(d2));
-                Assert.Equal(new[] { d2 }, editor.SelectImplied().Value.GetObjectIds());
+                Assert.Equal(new[] { d2 }, Cad.Selected());
             }
             finally
             {

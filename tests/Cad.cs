@@ -53,6 +53,17 @@ namespace ZWToolbox.Tests
             return output.ToString();
         }
 
+        /// <summary>Selects the objects in the drawing as a user does (the pickfirst set).</summary>
+        public static void Select(params ObjectId[] ids) =>
+            Application.DocumentManager.MdiActiveDocument.Editor.SetImpliedSelection(ids);
+
+        /// <summary>The drawing's pickfirst set; empty when there is none.</summary>
+        public static ObjectId[] Selected()
+        {
+            var result = Application.DocumentManager.MdiActiveDocument.Editor.SelectImplied();
+            return result.Value == null ? new ObjectId[0] : result.Value.GetObjectIds();
+        }
+
         /// <summary>Appends an entity to model space, or to the given block definition.</summary>
         public static ObjectId Add(Entity entity, ObjectId owner = default(ObjectId))
         {

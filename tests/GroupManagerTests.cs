@@ -69,20 +69,12 @@ namespace ZWToolbox.Tests
             }
         }
 
-        static ObjectId[] Implied()
-        {
-            var result = Application.DocumentManager.MdiActiveDocument.Editor.SelectImplied();
-            return result.Value == null ? new ObjectId[0] : result.Value.GetObjectIds();
-        }
-
-        static void Preselect(params ObjectId[] ids) => Application.DocumentManager.MdiActiveDocument.Editor.SetImpliedSelection(ids);
-
         [Fact]
         public void CreateGroupsThePreselectionOrThePromptedObjectsAndTheTabFollows()
         {
-            Preselect(L[0], L[1]);
+            Cad.Select(L[0], L[1]);
             Cad.Run("Group:Create");
-            Preselect();
+            Cad.Select();
             Cad.Run("Group:Create", Cad.Handles(L[2], L[3]));
             Assert.Equal(new[] { L[0], L[1] }, Groups()["*A0"]);
             Assert.Equal(new[] { L[2], L[3] }, Groups()["*A1"]);
@@ -206,14 +198,14 @@ namespace ZWToolbox.Tests
             Cad.Run("Group:Create", Cad.Handles(L[0], L[1]));
             Cad.Run("Group:Create", Cad.Handles(L[2], L[3]));
             SelectRow("*A0");
-            Assert.Equal(new[] { L[0], L[1] }, Implied());
+            Assert.Equal(new[] { L[0], L[1] }, Cad.Selected());
 
             Click("_zoom_img");
             var view = Application.DocumentManager.MdiActiveDocument.Editor.GetCurrentView();
             Assert.Equal(7.5, view.CenterPoint.X, 6);
             Assert.Equal(2.5, view.CenterPoint.Y, 6);
 
-            Preselect(L[3], L[5]);
+            Cad.Select(L[3], L[5]);
             Assert.False(Row("*A0").Cells[1].Selected);
             Assert.True(Row("*A1").Cells[1].Selected);
         }

@@ -13,10 +13,6 @@ namespace ZWToolbox.Tests
     {
         static ObjectId Circle(double x) => Cad.Add(new Circle(new Point3d(x, 0, 0), Vector3d.ZAxis, 1));
 
-        /// <summary>Selects the objects in the drawing as a user does (the pickfirst set).</summary>
-        static void Select(params ObjectId[] ids) =>
-            Application.DocumentManager.MdiActiveDocument.Editor.SetImpliedSelection(ids);
-
         /// <summary>The tab's count text, copies text and rotation box ("" while the box is hidden).</summary>
         static string[] Tab()
         {
@@ -74,17 +70,17 @@ namespace ZWToolbox.Tests
 
             // The handler attached at start-up follows the first drawing only.
             string[] before = Tab();
-            Select(c[2]);
+            Cad.Select(c[2]);
             Assert.Equal(before, Tab());
 
             Cad.Run("ZWNesting:SelectionChanged_Start");
-            Select(c[0]);
+            Cad.Select(c[0]);
             Assert.Equal(new[] { "Selected: (1) object", "Copies: 3", "Checked" }, Tab());
-            Select(c[0], c[1]);
+            Cad.Select(c[0], c[1]);
             Assert.Equal(new[] { "Selected: (2) objects", "Copies: 3", "Checked" }, Tab());
-            Select(c);
+            Cad.Select(c);
             Assert.Equal(new[] { "Selected: (3) objects", "Copies: Various", "Checked" }, Tab());
-            Select();
+            Cad.Select();
             Assert.Equal(new[] { "", "", "" }, Tab());
         }
 
@@ -97,11 +93,11 @@ namespace ZWToolbox.Tests
             ZWNesting_Entity.SaveParameters(fixedOne, 1, false);
             ZWNesting_Entity.SaveParameters(fixedTwo, 1, false);
 
-            Select(plain);
+            Cad.Select(plain);
             Assert.Equal(new[] { "Selected: (1) object", "Copies: 1", "Checked" }, Tab());
-            Select(fixedOne, fixedTwo);
+            Cad.Select(fixedOne, fixedTwo);
             Assert.Equal(new[] { "Selected: (2) objects", "Copies: 1", "Unchecked" }, Tab());
-            Select(plain, fixedOne);
+            Cad.Select(plain, fixedOne);
             Assert.Equal(new[] { "Selected: (2) objects", "Copies: 1", "Indeterminate" }, Tab());
         }
 
@@ -111,14 +107,14 @@ namespace ZWToolbox.Tests
             Cad.Start();
             Cad.Run("ZWNesting:SelectionChanged_Start");
             ObjectId circle = Circle(0), other = Circle(5);
-            Select(circle);
+            Cad.Select(circle);
 
             string output = Cad.Run("ZWNesting:SelectionChanged_Stop") + Cad.Run("TT");
 
             Assert.Equal("", output);
-            Assert.Equal(new[] { circle }, Application.DocumentManager.MdiActiveDocument.Editor.SelectImplied().Value.GetObjectIds());
+            Assert.Equal(new[] { circle }, Cad.Selected());
             // The tab no longer follows the selection.
-            Select(circle, other);
+            Cad.Select(circle, other);
             Assert.Equal("Selected: (1) object", Tab()[0]);
         }
     }

@@ -52,9 +52,6 @@ namespace ZWToolbox.Tests
         static string Texts(Control c) =>
             c.Text + "\n" + string.Join("\n", c.Controls.Cast<Control>().Select(Texts));
 
-        static T Find<T>(Control parent) where T : Control =>
-            parent.Controls.OfType<T>().FirstOrDefault() ?? parent.Controls.Cast<Control>().Select(Find<T>).FirstOrDefault(t => t != null);
-
         [Fact]
         public void PanelCommandShowsTheHiddenPaletteAndTurnsTheModulesOn()
         {
@@ -77,10 +74,10 @@ namespace ZWToolbox.Tests
             bool closed = false;
             string text = WithWindow<Vernum_dlg>(dlg =>
             {
-                modules = Find<ListView>(dlg).Items.Cast<ListViewItem>()
+                modules = Cad.Find<ListView>(dlg).Items.Cast<ListViewItem>()
                     .Select(i => i.Text + " " + i.SubItems[1].Text).ToArray();
                 string shown = Texts(dlg);
-                Find<Button>(dlg).PerformClick();
+                Cad.Find<Button>(dlg).PerformClick();
                 closed = !dlg.Visible;
                 return shown;
             }, "ZWToolbox:Vernum");
@@ -207,7 +204,7 @@ namespace ZWToolbox.Tests
             string text = WithWindow<AI.ZWExtenderAI_NotInstalled_dlg>(dlg =>
             {
                 string shown = Texts(dlg);
-                Find<Button>(dlg).PerformClick();
+                Cad.Find<Button>(dlg).PerformClick();
                 return shown;
             }, "ZWExtenderAI");
 
@@ -225,7 +222,7 @@ namespace ZWToolbox.Tests
         public void TheDownloadLinkIsShownOnlyForAnHttpsAddress()
         {
             using (var dlg = new AI.ZWExtenderAI_NotInstalled_dlg(new Url(), "folder"))
-                Assert.Null(Find<LinkLabel>(dlg));
+                Assert.Null(Cad.Find<LinkLabel>(dlg));
         }
 
         /// <summary>Puts the file into the ZWExtenderAI folder beside the plug-in for the action, then removes it.</summary>
@@ -296,8 +293,7 @@ namespace ZWToolbox.Tests
             ObjectId door = Cad.Block("Door", id => new[] { Cad.Line(0, 0, 1, 0, id) });
             ObjectId[] lines = { Cad.Line(0, 9, 1, 9), Cad.Line(0, 8, 1, 8) };
             Cad.Run("ZWNesting:SelectionChanged_Start");
-            var editor = Application.DocumentManager.MdiActiveDocument.Editor;
-            editor.SetImpliedSelection(new[] { lines[0] });
+            Cad.Select(lines[0]);
             Label count = Cad.Find<ZWNesting.ZWNesting_Paleta>().Controls.OfType<Label>().First();
             Assert.Equal("Selected: (1) object", count.Text);
 
@@ -306,7 +302,7 @@ namespace ZWToolbox.Tests
             {
                 Cad.Insert(door, 5, 5);
                 Erase(numbered[0]);
-                editor.SetImpliedSelection(lines);
+                Cad.Select(lines);
                 Assert.Equal("Selected: (1) object", count.Text);
                 Assert.False(Listed("Door"));
                 Assert.Equal(new[] { "2", "3" }, new[] { Number(numbered[1]), Number(numbered[2]) });
