@@ -242,13 +242,7 @@ namespace ZwSoft.ZwCAD.EditorInput
         // ---- pickfirst set ----
 
         /// <summary>The pickfirst set: Value is null (status Error) when it is empty.</summary>
-        public PromptSelectionResult SelectImplied()
-        {
-            ObjectId[] live = _implied.Where(id => id.IsValid && !id.IsErased).ToArray();
-            return live.Length == 0
-                ? new PromptSelectionResult(PromptStatus.Error, null)
-                : new PromptSelectionResult(PromptStatus.OK, new SelectionSet(live));
-        }
+        public PromptSelectionResult SelectImplied() => Result(_implied.Where(id => id.IsValid && !id.IsErased));
 
         /// <summary>Replaces the pickfirst set (empty clears it); raises ImpliedSelectionChanged when it changes.</summary>
         public void SetImpliedSelection(ObjectId[] selectedObjects)
@@ -283,18 +277,19 @@ namespace ZwSoft.ZwCAD.EditorInput
             }
             if (Convert.ToInt32(Application.GetSystemVariable("PICKSTYLE")) % 2 == 1)
                 picked = WithGroups(picked);
-            return Result(picked.Distinct().Where(e => filter == null || filter.Accepts(e)));
+            return Result(picked.Distinct().Where(e => filter == null || filter.Accepts(e)).Select(e => e.ObjectId));
         }
 
         public PromptSelectionResult SelectAll() => SelectAll(null);
 
         /// <summary>Every entity in model and paper space that passes the filter.</summary>
         public PromptSelectionResult SelectAll(SelectionFilter filter) =>
-            Result(Db.Objects.OfType<Entity>().Where(e => IsSelectable(e) && (filter == null || filter.Accepts(e))));
+            Result(Db.Objects.OfType<Entity>().Where(e => IsSelectable(e) && (filter == null || filter.Accepts(e))).Select(e => e.ObjectId));
 
-        private static PromptSelectionResult Result(IEnumerable<Entity> entities)
+        /// <summary>A selection of the ids; none gives Error with a null Value.</summary>
+        private static PromptSelectionResult Result(IEnumerable<ObjectId> selected)
         {
-            ObjectId[] ids = entities.Select(e => e.ObjectId).ToArray();
+            ObjectId[] ids = selected.ToArray();
             return ids.Length == 0
                 ? new PromptSelectionResult(PromptStatus.Error, null)
                 : new PromptSelectionResult(PromptStatus.OK, new SelectionSet(ids));
