@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using BM;
 using Xunit;
@@ -59,21 +57,9 @@ namespace ZWToolbox.Tests
         /// showed. The tab is enabled again afterwards.</summary>
         static string Click(string tool, params string[] answers)
         {
-            Console.SetIn(new StringReader(string.Join("\n", answers) + "\n"));
-            var output = new StringWriter();
-            TextWriter old = Console.Out;
-            Console.SetOut(output);
-            try
-            {
-                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(RefTab.Controls[tool], new object[] { EventArgs.Empty });
-            }
-            finally
-            {
-                Console.SetOut(old);
-            }
+            string output = Cad.Click(RefTab.Controls[tool], answers);
             Assert.True(RefTab.Enabled);
-            return output.ToString();
+            return output;
         }
 
         /// <summary>Runs the action while a timer answers the question dialog with the button of that text.</summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using ZwSoft.ZwCAD.ApplicationServices;
 using ZwSoft.ZwCAD.DatabaseServices;
@@ -36,7 +37,15 @@ namespace ZWToolbox.Tests
         public static Database Db => Application.DocumentManager.MdiActiveDocument.Database;
 
         /// <summary>Types a command and its answers (one line each); returns what the command line showed.</summary>
-        public static string Run(string command, params string[] answers)
+        public static string Run(string command, params string[] answers) => Typing(() => Host.Run(command), answers);
+
+        /// <summary>Clicks the control as the mouse does (its Click is raised), with the typed answers; returns
+        /// what the command line showed.</summary>
+        public static string Click(Control control, params string[] answers) => Typing(() =>
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(control, new object[] { EventArgs.Empty }), answers);
+
+        static string Typing(Action action, string[] answers)
         {
             Console.SetIn(new StringReader(string.Join("\n", answers) + "\n"));
             var output = new StringWriter();
@@ -44,7 +53,7 @@ namespace ZWToolbox.Tests
             Console.SetOut(output);
             try
             {
-                Host.Run(command);
+                action();
             }
             finally
             {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 using ZwSoft.ZwCAD.ApplicationServices;
@@ -54,20 +52,7 @@ namespace ZWToolbox.Tests
         }
 
         /// <summary>The tab's buttons are pictures: a click raises their Click as the mouse does; the answer feeds its prompt.</summary>
-        static void Click(string button, string answer = "")
-        {
-            Console.SetIn(new StringReader(answer + "\n"));
-            TextWriter old = Console.Out;
-            Console.SetOut(new StringWriter());
-            try
-            {
-                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Named<PictureBox>(button), new object[] { EventArgs.Empty });
-            }
-            finally
-            {
-                Console.SetOut(old);
-            }
-        }
+        static void Click(string button, string answer = "") => Cad.Click(Named<PictureBox>(button), answer);
 
         [Fact]
         public void CreateGroupsThePreselectionOrThePromptedObjectsAndTheTabFollows()
