@@ -228,6 +228,10 @@ namespace ZWToolbox.Tests
             Assert.Equal(2, Entities(gate));
             Assert.Equal(new[] { "Gate", "Gate" }, Cad.ModelSpace().Select(e => ((BlockReference)e).Name));
             Assert.Equal(new[] { "Gate", "Gate" }, Rows(Refs, "Name"));
+
+            // Overwritten by its own name, the definition keeps its objects.
+            Answering("Overwrite", () => Edit(Refs, Refs.Rows[0].Cells["Name"], "Gate"));
+            Assert.Equal(2, Entities(gate));
         }
 
         [Fact]

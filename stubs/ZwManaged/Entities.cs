@@ -13,41 +13,29 @@ using Exception = ZwSoft.ZwCAD.Runtime.Exception;
 
 namespace ZwSoft.ZwCAD.DatabaseServices
 {
-    /// <summary>An axis-aligned box. A new one is empty: the first point added sets both corners.</summary>
+    /// <summary>An axis-aligned box. As the host's struct, a new one has both corners at the origin, so
+    /// points added to it are boxed with the origin.</summary>
     public struct Extents3d
     {
-        private bool _set;
-
         public Extents3d(Point3d min, Point3d max)
         {
-            _set = true;
             MinPoint = min;
             MaxPoint = max;
         }
 
         public Point3d MinPoint { get; private set; }
         public Point3d MaxPoint { get; private set; }
-        internal bool IsEmpty => !_set;
 
         public void AddPoint(Point3d p)
         {
-            if (!_set)
-            {
-                MinPoint = MaxPoint = p;
-                _set = true;
-                return;
-            }
             MinPoint = new Point3d(Math.Min(MinPoint.X, p.X), Math.Min(MinPoint.Y, p.Y), Math.Min(MinPoint.Z, p.Z));
             MaxPoint = new Point3d(Math.Max(MaxPoint.X, p.X), Math.Max(MaxPoint.Y, p.Y), Math.Max(MaxPoint.Z, p.Z));
         }
 
         public void AddExtents(Extents3d other)
         {
-            if (other._set)
-            {
-                AddPoint(other.MinPoint);
-                AddPoint(other.MaxPoint);
-            }
+            AddPoint(other.MinPoint);
+            AddPoint(other.MaxPoint);
         }
 
         public override string ToString() => "(" + MinPoint + "," + MaxPoint + ")";
@@ -79,11 +67,12 @@ namespace ZwSoft.ZwCAD.DatabaseServices
         {
             get
             {
-                var ext = new Extents3d();
-                foreach (Point3d p in ExtentPoints())
-                    ext.AddPoint(p);
-                if (ext.IsEmpty)
+                List<Point3d> points = ExtentPoints().ToList();
+                if (points.Count == 0)
                     throw new Exception(ErrorStatus.InvalidExtents);
+                var ext = new Extents3d(points[0], points[0]);
+                foreach (Point3d p in points)
+                    ext.AddPoint(p);
                 return ext;
             }
         }

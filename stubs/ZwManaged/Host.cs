@@ -248,12 +248,15 @@ namespace ZwSoft.ZwCAD.StandIn
             PromptPointResult point = doc.Editor.GetPoint("Specify insertion point: ");
             if (point.Status != PromptStatus.OK)
                 return;
-            var extents = new Extents3d();
+            Extents3d? extents = null;
             foreach (Entity e in Clipboard)
             {
                 try
                 {
-                    extents.AddExtents(e.GeometricExtents);
+                    Extents3d one = e.GeometricExtents;
+                    if (extents.HasValue)
+                        one.AddExtents(extents.Value);
+                    extents = one;
                 }
                 catch (Runtime.Exception)
                 {
@@ -261,7 +264,7 @@ namespace ZwSoft.ZwCAD.StandIn
                 }
             }
             Database db = doc.Database;
-            var block = new BlockTableRecord { Name = "*U", Origin = extents.IsEmpty ? Point3d.Origin : extents.MinPoint };
+            var block = new BlockTableRecord { Name = "*U", Origin = extents.HasValue ? extents.Value.MinPoint : Point3d.Origin };
             db.BlockTable.Add(block);
             foreach (Entity e in Clipboard)
                 db.AppendClone(e, block, null);

@@ -69,7 +69,9 @@ namespace BM
                     }
                     catch (System.Exception ex)
                     {
+                        // Nothing is committed, so a failed removal leaves the definition as it was.
                         ZWPrinter.Print(ex);
+                        return;
                     }
                     tr.Commit();
                 }
@@ -126,7 +128,9 @@ namespace BM
                     }
                     catch (System.Exception ex)
                     {
+                        // Nothing is committed, so the items keep their place in the drawing.
                         ZWPrinter.Print(ex);
+                        return;
                     }
 
                     tr.Commit();

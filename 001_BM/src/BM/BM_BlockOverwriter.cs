@@ -14,8 +14,9 @@ namespace BM
         {
             _tr = tr;
             // The definition must be rebuilt before base.Evaluate, because the inserted reference
-            // takes its geometry from NewDef.
-            prepareDef();
+            // takes its geometry from NewDef. A definition overwritten by itself is left as it is.
+            if (NewDef.ObjectId != BlockFactory.ByReference(BaseRef, _tr).ObjectId)
+                prepareDef();
             base.Evaluate(_tr);
         }
 

@@ -84,19 +84,21 @@ namespace BM
 
         private Modes askIfReplace()
         {
-            Form frm = new QuestionDialog(Texts.get("IDS_BlockReplace_Caption"), Texts.get("IDS_BlockReplace_Question"),
-                Texts.get("IDS_Replace"), Texts.get("IDS_Overwrite"), Texts.get("IDS_Cancel"));
-            frm.ShowDialog();
-            // The dialog's first button maps to Yes (replace) and the second to No (overwrite);
-            // closing it any other way cancels.
-            switch (frm.DialogResult)
+            using (Form frm = new QuestionDialog(Texts.get("IDS_BlockReplace_Caption"), Texts.get("IDS_BlockReplace_Question"),
+                Texts.get("IDS_Replace"), Texts.get("IDS_Overwrite"), Texts.get("IDS_Cancel")))
             {
-                case DialogResult.Yes:
-                    return Modes.REPLACE;
-                case DialogResult.No:
-                    return Modes.OVERWRITE;
-                default:
-                    return Modes.CANCELED;
+                frm.ShowDialog();
+                // The dialog's first button maps to Yes (replace) and the second to No (overwrite);
+                // closing it any other way cancels.
+                switch (frm.DialogResult)
+                {
+                    case DialogResult.Yes:
+                        return Modes.REPLACE;
+                    case DialogResult.No:
+                        return Modes.OVERWRITE;
+                    default:
+                        return Modes.CANCELED;
+                }
             }
         }
         /// <summary>

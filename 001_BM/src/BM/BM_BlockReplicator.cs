@@ -33,7 +33,8 @@ namespace BM
                 NewRef = bi.NewRef;
                 EraseBase(tr);
             }
-            catch (Exception) { }
+            // The caller must not commit a half-done replacement.
+            catch (Exception) { throw; }
         }
         
 

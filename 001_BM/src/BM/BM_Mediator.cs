@@ -503,10 +503,16 @@ namespace BM
                     isstartedtran = true;
                 }
 
-                Updated(obj, tr);
-
-                if(isstartedtran)
-                    tr.Dispose();
+                try
+                {
+                    Updated(obj, tr);
+                }
+                finally
+                {
+                    IsUpdatingView = false;
+                    if(isstartedtran)
+                        tr.Dispose();
+                }
             }
             catch (System.Exception ex)
             {

@@ -62,9 +62,8 @@ namespace BM
         
         private static void OnPaletteClose(object sender, PaletteSetStateEventArgs e)
         {
-            // Despite the handler's name, the module is disabled whenever the palette reports the
-            // Show state.
-            if (e.NewState == StateEventIndex.Show)
+            // The module is disabled when the palette is hidden.
+            if (e.NewState == StateEventIndex.Hide)
                 BM_Module_mem.Disable();
         }
 

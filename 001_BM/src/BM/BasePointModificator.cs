@@ -102,7 +102,9 @@ namespace BM
                         }
                         catch (System.Exception ex)
                         {
+                            // Nothing is committed, so the definition keeps its entities in place.
                             ZWPrinter.Print(ex);
+                            return;
                         }
 
                         tr.Commit();

@@ -79,15 +79,20 @@ namespace BM
         {
             if (sset == null) return Point3d.Origin;
             if (sset.Count == 0) return Point3d.Origin;
-            // With nothing added, the extents' default MinPoint is returned.
+            // With nothing added, the extents' default MinPoint (the origin) is returned. The
+            // default extents hold the origin, so the first point replaces them.
             Extents3d bound = new Extents3d();
+            bool found = false;
             foreach (ObjectId id in sset)
             {
                 try
                 {
                     Entity ent = tr.GetObject(id, OpenMode.ForRead, false) as Entity;
                     if (ent == null) continue;
-                    bound.AddPoint(ent.GeomExtents.MinPoint);
+                    Point3d min = ent.GeomExtents.MinPoint;
+                    if (found) bound.AddPoint(min);
+                    else bound = new Extents3d(min, min);
+                    found = true;
                 }
                 catch (Exception)
                 { }
