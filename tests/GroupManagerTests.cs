@@ -134,6 +134,11 @@ namespace ZWToolbox.Tests
         public void PasteGroupsTheClipboardAtThePointAndErasesTheTemporaryBlock()
         {
             Cad.Run("COPYCLIP", Cad.Handles(L[0], L[1]));
+            // Cancelled at the point: nothing is pasted, grouped or erased.
+            Assert.DoesNotContain("Exception", Cad.Run("Group:Paste", ""));
+            Assert.Empty(Groups());
+            Assert.Equal(6, Cad.ModelSpace().Count);
+
             Cad.Run("Group:Paste", "100,50");
             ObjectId[] pasted = Groups().Single().Value;
             Assert.Equal(2, pasted.Length);

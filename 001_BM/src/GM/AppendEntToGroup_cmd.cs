@@ -88,10 +88,14 @@ namespace GM
             catch (ZwSoft.ZwCAD.Runtime.Exception e)
             {
                 // DuplicateKey is raised when an entity is already in the group; it gets its own
-                // message, other API errors are silent.
+                // message, other API errors are printed.
                 if (e.ErrorStatus == ErrorStatus.DuplicateKey)
                 {
                     ZWPrinter.Print(Texts.get("IDS_GM_AlreadyInGroupErrorMessage"));
+                }
+                else
+                {
+                    ZWPrinter.Print(e);
                 }
             }
             catch (System.Exception ex)

@@ -190,8 +190,14 @@ namespace GM
             
             // Locked around Update so changes made while refreshing do not re-enter here.
             Lock();
-            Update();
-            UnLock();
+            try
+            {
+                Update();
+            }
+            finally
+            {
+                UnLock();
+            }
         }
 
         public static void Modified(Group group)
@@ -202,8 +208,14 @@ namespace GM
             }
 
             Lock();
-            UpdateView(group);
-            UnLock();
+            try
+            {
+                UpdateView(group);
+            }
+            finally
+            {
+                UnLock();
+            }
         }
 
         private static void DebugPrint(string msg)

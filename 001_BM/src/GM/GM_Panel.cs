@@ -25,8 +25,7 @@ namespace GM
 
             GM_Mediator.Enable();
 
-            // While disabled no tab is created, so later calls using _groupsTab require the module
-            // to have been on at startup.
+            // While disabled no tab is created, and the document events below leave it out.
             if (GM_Module_mem.IsDisabled)
             {
                 return;
@@ -42,7 +41,7 @@ namespace GM
             // Clears any lock left by the previous document so the panel refreshes for the new
             // one.
             GM_Mediator.UnLock();
-            if (GM_Module_mem.IsDisabled)
+            if (GM_Module_mem.IsDisabled || _groupsTab == null)
             {
                 return;
             }
@@ -52,7 +51,7 @@ namespace GM
         static public void DocumentDeActivated()
         {
             // Not guarded by the disabled flag, unlike DocumentActivated.
-            _groupsTab.Clean();
+            _groupsTab?.Clean();
         }
 
         internal static void RefreshSelection(ObjectIdCollection sset)

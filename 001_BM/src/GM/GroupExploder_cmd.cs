@@ -47,15 +47,20 @@ namespace GM
             }
 
             var doc = Application.DocumentManager.MdiActiveDocument;
-            using(doc.LockDocument())
+            try
             {
-                foreach (var itemId in _groups)
+                using(doc.LockDocument())
                 {
-                    GroupExpander.Explode(GroupFactory.Get((ObjectId)itemId));
+                    foreach (var itemId in _groups)
+                    {
+                        GroupExpander.Explode(GroupFactory.Get((ObjectId)itemId));
+                    }
                 }
             }
-
-            Finalize();
+            finally
+            {
+                Finalize();
+            }
             GM_Mediator.Update();
         }
 

@@ -63,25 +63,31 @@ namespace GM
             _isInitializing = true;
 
             ProgressBar bar = new ProgressBar("", datas.Count);
-            // The map is built once before the loop, so rows added by Insert are not in it; a
-            // group appearing twice in the data gets two rows.
-            var map = GetIdsMap();
-            foreach (GroupDataToDisplay data in datas)
+            try
             {
-                bar.Step();
-                if (map.ContainsKey(data.Id))
+                // The map is built once before the loop, so rows added by Insert are not in it; a
+                // group appearing twice in the data gets two rows.
+                var map = GetIdsMap();
+                foreach (GroupDataToDisplay data in datas)
                 {
-                    Update(map[data.Id], data);
+                    bar.Step();
+                    if (map.ContainsKey(data.Id))
+                    {
+                        Update(map[data.Id], data);
+
+                    }
+                    else
+                    {
+                        Insert(data);
+                    }
 
                 }
-                else
-                {
-                    Insert(data);
-                }
-
             }
-            bar.Stop();
-            _isInitializing = false;
+            finally
+            {
+                bar.Stop();
+                _isInitializing = false;
+            }
         }
 
         /// <summary>
@@ -240,7 +246,8 @@ namespace GM
             {
                 foreach (DataGridViewColumn dataColumn in Groups_ColumnState_mem.Get())
                 {
-                    this.Columns.Add(dataColumn);
+                    // A column belongs to one grid, so this grid gets a copy.
+                    this.Columns.Add((DataGridViewColumn)dataColumn.Clone());
                 }
 
             }

@@ -101,11 +101,14 @@ namespace GM
         }
 
         /// <summary>
-        /// Always reports success; what Create does with a null or empty set is left to the
-        /// factory.
+        /// Fails when nothing was pasted and exploded, so no group is made and nothing is erased.
         /// </summary>
         private bool joinAsGroup()
         {
+            if (_items == null)
+            {
+                return false;
+            }
             GroupFactory.Create(_items);
             return true;
         }

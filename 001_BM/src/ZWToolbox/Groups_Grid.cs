@@ -32,7 +32,8 @@ namespace ZWToolbox
             {
                 foreach (DataGridViewColumn item in Groups_ColumnState_mem.Get())
                 {
-                    grid.Columns.Add(item);
+                    // A column belongs to one grid, so this grid gets a copy.
+                    grid.Columns.Add((DataGridViewColumn)item.Clone());
                 }
                 return;
             }
