@@ -38,6 +38,14 @@ namespace ZWToolbox.Tests
 
             Assert.Equal(new[] { "1", null, "2", "3", "4" }, Numbers(refs));
             Assert.Contains("no function definition: AUTONRDECRESE", output);
+
+            // Unerased, as UNDO does it, the legend renumbers nothing again.
+            using (Transaction tr = Cad.Db.TransactionManager.StartTransaction())
+            {
+                ((Entity)tr.GetObject(refs[1], OpenMode.ForWrite, true)).Erase(false);
+                tr.Commit();
+            }
+            Assert.Equal(new[] { "1", "2", "2", "3", "4" }, Numbers(refs));
         }
 
         [Fact]

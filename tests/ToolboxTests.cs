@@ -280,16 +280,22 @@ namespace ZWToolbox.Tests
         static bool Listed(string name) => Cad.Find<BM.References_Grid>().Rows.Cast<DataGridViewRow>()
             .Any(r => (string)r.Cells[BM.References_Grid.NAME].Value == name);
 
-        /// <summary>Unload, then the plug-in's own start code attaches the reactors to this drawing again,
-        /// so the tests after this one find the plug-in as it was.</summary>
-        [Fact]
-        public void UnloadDetachesTheReactors()
+        /// <summary>Three legends numbered 1 to 3 in the active drawing.</summary>
+        static ObjectId[] Numbered()
         {
-            Cad.Start();
             ObjectId legend = Cad.Block("LEGEND_AREAL", null, "NR");
             Cad.Block("LEGEND_LINEAR", null, "NR");
             Cad.Block("LEGEND_COUNT", null, "NR");
-            ObjectId[] numbered = Enumerable.Range(1, 3).Select(n => Cad.Insert(legend, n, 0, 1, 0, n.ToString())).ToArray();
+            return Enumerable.Range(1, 3).Select(n => Cad.Insert(legend, n, 0, 1, 0, n.ToString())).ToArray();
+        }
+
+        /// <summary>Unload while another drawing is active, then the plug-in's own start code attaches the
+        /// reactors again as at the start, so the tests after this one find the plug-in as it was.</summary>
+        [Fact]
+        public void UnloadDetachesTheReactorsOfEveryDrawing()
+        {
+            var first = Cad.Start();
+            ObjectId[] numbered = Numbered();
             ObjectId door = Cad.Block("Door", id => new[] { Cad.Line(0, 0, 1, 0, id) });
             ObjectId[] lines = { Cad.Line(0, 9, 1, 9), Cad.Line(0, 8, 1, 8) };
             Cad.Run("ZWNesting:SelectionChanged_Start");
@@ -297,25 +303,37 @@ namespace ZWToolbox.Tests
             Label count = Cad.Find<ZWNesting.ZWNesting_Paleta>().Controls.OfType<Label>().First();
             Assert.Equal("Selected: (1) object", count.Text);
 
+            Cad.Start();
             new ZWToolbox_Module().Terminate();
             try
             {
+                Application.DocumentManager.MdiActiveDocument = first;
                 Cad.Insert(door, 5, 5);
                 Erase(numbered[0]);
                 Cad.Select(lines);
                 Assert.Equal("Selected: (1) object", count.Text);
                 Assert.False(Listed("Door"));
                 Assert.Equal(new[] { "2", "3" }, new[] { Number(numbered[1]), Number(numbered[2]) });
+
+                // Nor is a drawing opened after the unload followed.
+                Cad.Start();
+                ObjectId[] later = Numbered();
+                Erase(later[0]);
+                Assert.Equal("2", Number(later[1]));
             }
             finally
             {
+                Application.DocumentManager.MdiActiveDocument = Application.DocumentManager.First();
                 ZWToolbox_Reactors.ApplicationLoaded();
                 ZWMetric.OnEraseReactor.InitThisDrawing();
+                ZWMetric.OnEraseReactor.InitDrawingNewOrOpen();
             }
-            Cad.Insert(door, 6, 6);
-            Erase(numbered[1]);
+            Cad.Start();
+            numbered = Numbered();
+            Cad.Insert(Cad.Block("Door", id => new[] { Cad.Line(0, 0, 1, 0, id) }), 6, 6);
+            Erase(numbered[0]);
             Assert.True(Listed("Door"));
-            Assert.Equal("2", Number(numbered[2]));
+            Assert.Equal("1", Number(numbered[1]));
         }
     }
 }

@@ -116,26 +116,26 @@ namespace ZwSoft.ZwCAD.ApplicationServices
             }
         }
 
-        /// <summary>Opens a new drawing and makes it active; it is already active when DocumentCreated fires.</summary>
+        /// <summary>Opens a new drawing and makes it active; DocumentCreated fires while the one before is still active.</summary>
         public Document Add(string templateFileName)
         {
-            if (_active != null)
-                DocumentToBeDeactivated?.Invoke(this, new DocumentCollectionEventArgs(_active));
             Document doc = NewDocument();
-            _active = doc;
             DocumentCreated?.Invoke(this, new DocumentCollectionEventArgs(doc));
-            DocumentActivated?.Invoke(this, new DocumentCollectionEventArgs(doc));
+            MdiActiveDocument = doc;
             return doc;
         }
 
-        /// <summary>Closes a document: it is made active for DocumentToBeDestroyed, then the last other one takes over.</summary>
+        /// <summary>Closes a document, the active one staying active; when that is the one closed, the last
+        /// other one takes over.</summary>
         internal void Close(Document doc)
         {
-            MdiActiveDocument = doc;
             DocumentToBeDestroyed?.Invoke(this, new DocumentCollectionEventArgs(doc));
             _documents.Remove(doc);
-            _active = null;
-            MdiActiveDocument = _documents.Count == 0 ? null : _documents[_documents.Count - 1];
+            if (doc == _active)
+            {
+                _active = null;
+                MdiActiveDocument = _documents.Count == 0 ? null : _documents[_documents.Count - 1];
+            }
             doc.Database.Dispose();
         }
 

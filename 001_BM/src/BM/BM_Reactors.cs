@@ -35,7 +35,9 @@ namespace BM
         }
         private static void TerminateBEditRunClose()
         {
-            Application.DocumentManager.MdiActiveDocument.CommandEnded -= CommandEnded;
+            // Another document may be active by now.
+            foreach (Document doc in Application.DocumentManager)
+                doc.CommandEnded -= CommandEnded;
         }
 
         /// <summary>

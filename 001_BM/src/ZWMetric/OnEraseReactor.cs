@@ -10,7 +10,9 @@ namespace ZWMetric
         /// </summary>
         internal static void Terminate()
         {
-            Application.DocumentManager.MdiActiveDocument.Database.ObjectErased -= OnObjectErased;
+            Application.DocumentManager.DocumentCreated -= OnOpenDocument;
+            foreach (ZwSoft.ZwCAD.ApplicationServices.Document doc in Application.DocumentManager)
+                doc.Database.ObjectErased -= OnObjectErased;
         }
 
         /// <summary>
@@ -41,7 +43,8 @@ namespace ZWMetric
             try
             {
                 var dbo = e.DBObject;
-                if (dbo is BlockReference)
+                // An unerase (e.g. by UNDO) renumbers nothing.
+                if (e.Erased && dbo is BlockReference)
                 {
                     var name = ((BlockReference)dbo).Name;
                     var setts = new CurentSettings().Get();
@@ -79,8 +82,8 @@ namespace ZWMetric
         /// </summary>
         private static void OnOpenDocument(object sender, ZwSoft.ZwCAD.ApplicationServices.DocumentCollectionEventArgs e)
         {
-            // This subscribes the current active document, which is taken to be the new one.
-            InitThisDrawing();
+            // The new document need not be the active one yet.
+            e.Document.Database.ObjectErased += OnObjectErased;
         }
     }
 }

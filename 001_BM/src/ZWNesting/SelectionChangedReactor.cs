@@ -36,11 +36,12 @@ namespace ZWNesting
       
     }
     /// <summary>
-    /// Detaches from the document active at call time, as Start attaches to it.
+    /// Detaches from every open document, as Start may have run in another one.
     /// </summary>
     public static void Stop()
     {
-      Z.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.ImpliedSelectionChanged -= OnSelectionChanged;
+      foreach (Z.ApplicationServices.Document doc in Z.ApplicationServices.Core.Application.DocumentManager)
+        doc.ImpliedSelectionChanged -= OnSelectionChanged;
     }
     /// <summary>
     /// Neither this nor the removal handler is attached anywhere in this class.

@@ -20,7 +20,7 @@ namespace ZWNesting
     }
 
     /// <summary>
-    /// Detaches the selection reactor from the active document.
+    /// Detaches the selection reactor from every open document.
     /// </summary>
     public static void Terminate()
     {

@@ -15,8 +15,9 @@ namespace ZWToolbox
         /// </summary>
         public static void ApplicationLoaded()
         {
-            InitObjectAddRemove();
-            InitSelection();
+            Document doc = ZwSoft.ZwCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
+            InitObjectAddRemove(doc);
+            InitSelection(doc);
             // Runs after the object and selection hooks are attached and before the document
             // collection events, so the block reactors are ready before any new-document callback
             // fires.
@@ -24,18 +25,20 @@ namespace ZWToolbox
             InitDrawingNewOrOpen();
         }
         /// <summary>
-        /// Detaches in a different order than ApplicationLoaded attaches; each step touches only
-        /// the active document's database and selection, not every open document.
+        /// Detaches from every open document's database and selection.
         /// </summary>
         public static void Unloaded()
         {
-            TerminateObjectAddRemove();
+            foreach (Document doc in ZwSoft.ZwCAD.ApplicationServices.Core.Application.DocumentManager)
+            {
+                TerminateObjectAddRemove(doc);
+                TerminateSelection(doc);
+            }
             TerminateDrawingNewOrOpen();
-            TerminateSelection();
         }
-        private static void TerminateSelection()
+        private static void TerminateSelection(Document doc)
         {
-            ZwSoft.ZwCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.ImpliedSelectionChanged -= OnSelectionChanged;
+            doc.ImpliedSelectionChanged -= OnSelectionChanged;
         }
         /// <summary>
         /// Creation and destruction attach and detach per-document hooks; activation changes only
@@ -59,17 +62,16 @@ namespace ZWToolbox
         }
         static void OnDocumentCreated(object sender, DocumentCollectionEventArgs e)
         {
-            InitObjectAddRemove();
-            InitSelection();
+            InitObjectAddRemove(e.Document);
+            InitSelection(e.Document);
         }
         /// <summary>
-        /// Detaches from whatever document is active when this fires, which reads MdiActiveDocument
-        /// rather than the document named in the event arguments.
+        /// Detaches from the document being closed, which need not be the active one.
         /// </summary>
         static void OnDocumentDestroyed(object sender, DocumentCollectionEventArgs e)
         {
-            TerminateObjectAddRemove();
-            TerminateSelection();
+            TerminateObjectAddRemove(e.Document);
+            TerminateSelection(e.Document);
         }
         static void OnDocumentActivated(object sender, DocumentCollectionEventArgs e)
         {
@@ -85,27 +87,26 @@ namespace ZWToolbox
         /// Every database change is routed to the mediators, so handlers must stay cheap because
         /// they run on each append, modify and erase.
         /// </summary>
-        private static void InitObjectAddRemove()
+        private static void InitObjectAddRemove(Document doc)
         {
-            Database db = ZwSoft.ZwCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database;
+            Database db = doc.Database;
             db.ObjectAppended += OnObjectAppended;
             db.ObjectModified += OnObjectModified;
             db.ObjectErased   += OnObjectErased;
             db.ObjectUnappended += OnObjectUnappended;
             db.ObjectReappended += OnObjectReappended;
         }
-        private static void TerminateObjectAddRemove()
+        private static void TerminateObjectAddRemove(Document doc)
         {
-            Database db = ZwSoft.ZwCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database;
+            Database db = doc.Database;
             db.ObjectAppended -= OnObjectAppended;
             db.ObjectModified -= OnObjectModified;
             db.ObjectErased   -= OnObjectErased;
             db.ObjectUnappended -= OnObjectUnappended;
             db.ObjectReappended -= OnObjectReappended;
         }
-        private static void InitSelection()
+        private static void InitSelection(Document doc)
         {
-            ZwSoft.ZwCAD.ApplicationServices.Document doc = ZwSoft.ZwCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             doc.ImpliedSelectionChanged += OnSelectionChanged;
         }
         private static void OnObjectModified(object sender, ObjectEventArgs e)
