@@ -65,11 +65,9 @@ namespace ZWToolbox.Tests
             Assert.DoesNotContain("AUTONRDECRESE", output);
         }
 
-        [Fact]
-        public void TheDrawingsIniLinesReplaceTheFilesSection()
+        /// <summary>The drawing's own settings: the texts as the xdata of that application on the Przedmiar dictionary.</summary>
+        static void Record(string application, params string[] texts)
         {
-            Cad.Start();
-            // The drawing's own settings: INI lines in the ZWMetric_Settings xdata of the Przedmiar dictionary.
             var przedmiar = new DBDictionary();
             using (Transaction tr = Cad.Db.TransactionManager.StartTransaction())
             {
@@ -78,13 +76,16 @@ namespace ZWToolbox.Tests
                 tr.AddNewlyCreatedDBObject(przedmiar, true);
                 tr.Commit();
             }
-            string[] lines =
-            {
-                "; legends of this drawing", "[ArealDescription] ; plan",
-                "Template=legends/PLAN.dwg ; was areal.dwg", "AutoNrAttrName=NR",
-            };
-            XData.Save(przedmiar.ObjectId, new ResultBuffer(new[] { new TypedValue((int)DxfCode.ExtendedDataRegAppName, "ZWMetric_Settings") }
-                .Concat(lines.Select(l => new TypedValue((int)DxfCode.ExtendedDataAsciiString, l))).ToArray()), "ZWMetric_Settings");
+            XData.Save(przedmiar.ObjectId, new ResultBuffer(new[] { new TypedValue((int)DxfCode.ExtendedDataRegAppName, application) }
+                .Concat(texts.Select(l => new TypedValue((int)DxfCode.ExtendedDataAsciiString, l))).ToArray()), application);
+        }
+
+        [Fact]
+        public void TheDrawingsIniLinesReplaceTheFilesSection()
+        {
+            Cad.Start();
+            Record("ZWMetric_Settings", "; legends of this drawing", "[ArealDescription] ; plan",
+                "Template=legends/PLAN.dwg ; was areal.dwg", "AutoNrAttrName=NR");
             ObjectId[] defs = Legends("PLAN", "LEGEND_AREAL", "LEGEND_LINEAR", "LEGEND_COUNT");
             ObjectId[] refs =
             {
@@ -97,6 +98,19 @@ namespace ZWToolbox.Tests
 
             Cad.Run("ERASE", Cad.Handle(refs[0])); // the drawing's areal legend, beside the file's linear one
             Assert.Equal(new[] { null, null, "2", "3" }, Numbers(refs));
+        }
+
+        [Fact]
+        public void AnOlderDrawingsSettingsValuesNameItsLegendsAndAddTheirSections()
+        {
+            Cad.Start();
+            // Size, hatch pattern, hatch scale, units, (unused), the template of all three legends, their number tag.
+            Record("P_Ustawienia", "2.5", "ANSI31", "1", "m", "", "PLAN.dwg", "NR");
+            ObjectId plan = Legends("PLAN")[0];
+            ObjectId[] refs = { Cad.Insert(plan, 0, 0, 1, 0, "1"), Cad.Insert(plan, 0, 5, 1, 0, "2") };
+
+            Cad.Run("ERASE", Cad.Handle(refs[0]));
+            Assert.Equal(new[] { null, "1" }, Numbers(refs));
         }
     }
 }

@@ -14,15 +14,13 @@ namespace ZWLibrary
     /// </summary>
     public class INI
     {
-        private List<INI_Section> _sections;
+        private List<INI_Section> _sections = new List<INI_Section>();
 
         /// <summary>
         /// Добавить секцию в конфигурацию
         /// </summary>
         internal void Add(INI_Section section)
         {
-            // The list is created lazily, so Length, Get and Set throw on an INI to which no
-            // section was ever added.
             if (_sections == null)
                 _sections = new List<INI_Section>();
             _sections.Add(section);
@@ -64,7 +62,7 @@ namespace ZWLibrary
             //такой секции может не быть
             
                 var section = Get(sectionName);
-                // A new section is added straight to the list, so Set on an empty INI throws.
+                // A missing section is added with the parameter.
                 if (section == null)
                 {
                     section = new INI_Section(sectionName);
@@ -85,8 +83,12 @@ namespace ZWLibrary
         internal void Update(INI_Section section)
         {
             // Sections are equal when their names match, so this replaces the section with the
-            // same name; if none exists the index is -1 and the assignment throws.
-            _sections[_sections.FindIndex(ind => ind.Equals(section))] = section;
+            // same name; a section not here yet is added.
+            int index = _sections.FindIndex(ind => ind.Equals(section));
+            if (index < 0)
+                _sections.Add(section);
+            else
+                _sections[index] = section;
         }
 
         /// <summary>
@@ -115,8 +117,7 @@ namespace ZWLibrary
         /// <param name="ini"></param>
         internal void Update(INI ini)
         {
-            // Every section of the other INI must already exist here by name, otherwise Update
-            // throws.
+            // Sections of the other INI replace those of the same name or are added.
             foreach (var section in ini._sections)
             {
                 Update(section);

@@ -116,9 +116,8 @@ namespace ZWLibrary
         /// <returns>хэш код</returns>
         public override int GetHashCode()
         {
-            // The hash ignores the name, so two equal sections may hash differently; hashed
-            // collections must not rely on it.
-            return base.GetHashCode();
+            // Equal sections have equal names, so the name's hash keeps them together.
+            return Name.GetHashCode();
         }
 
     }

@@ -100,6 +100,6 @@ namespace ZWLibrary
            
         }
 
-        private List<string> _blocknames;
+        private List<string> _blocknames = new List<string>();
     }
 }

@@ -46,8 +46,7 @@ namespace ZWMetric
             var sets = reader.Get();
             if (_sets == null)
                 _sets = new Settings();
-            // Every drawing section must already exist in the defaults by name, otherwise
-            // INI.Update throws.
+            // Drawing sections replace the defaults' sections of the same name or are added.
             _sets.Update(sets);
         }
         /// <summary>
@@ -71,6 +70,8 @@ namespace ZWMetric
 
         public Settings()
         {
+            // An empty configuration, which Set and Update fill.
+            this._cfg = new INI();
         }
 
         private INI _cfg;
@@ -143,7 +144,7 @@ namespace ZWMetric
         /// <returns></returns>
         public int SectionsCount()
         {
-            // Throws if the configuration has no sections list yet.
+            // Throws if the configuration passed in was null.
             return _cfg.Length;
         }
 
