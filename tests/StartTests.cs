@@ -51,6 +51,7 @@ namespace ZWToolbox.Tests
         static void StartUnlicensed()
         {
             new ZWToolbox_Module().Initialize();
+            ZWToolbox_Panel_cmd.Run();
             AppDomain.CurrentDomain.SetData("palettes", Application.OpenForms.OfType<PaletteSet>().Count());
             AppDomain.CurrentDomain.SetData("modules untouched", !ZWToolbox_Module.lic.IsActive()
                 && BM.BM_cmd.License == null && GM.GM_cmd.Texts == null && ZWToolbox_cmd.Texts == null);

@@ -28,7 +28,8 @@ namespace ZWToolbox
 			if(text.Contains("<>")) return false;
 
 			IFormatProvider format = formatOf(dim);
-			string sDim = dim.Measurement.ToString(format);
+			// "N" keeps the dimension's decimal digits; the general format would drop them.
+			string sDim = dim.Measurement.ToString("N", format);
 			sDim = dim.Prefix + sDim + dim.Suffix;
 
 			if (sDim == text) return false;

@@ -69,10 +69,11 @@ namespace ZWToolbox
             ZWToolbox_Panel_mem.Disable();
         }
         /// <summary>
-        /// Needs _ps to exist, so Create must run first.
+        /// Does nothing until Create has built the palette.
         /// </summary>
         public static void Start()
         {
+            if (_ps == null) return;
             _ps.Visible = true;
             BM.BM_Module.Enable();
             GM.GM_Module.Enable();
