@@ -238,10 +238,19 @@ namespace ZWToolbox.Tests
             Assert.Equal(new[] { "Added" }, Rows);
 
             Document first = Application.DocumentManager.MdiActiveDocument;
-            Application.DocumentManager.Add("");
+            Document other = Application.DocumentManager.Add("");
             Assert.Empty(Rows);
             Application.DocumentManager.MdiActiveDocument = first;
             Assert.Equal(new[] { "Added" }, Rows);
+
+            // Closing the other drawing leaves this one followed.
+            other.CloseAndDiscard();
+            using (Transaction tr = Cad.Db.TransactionManager.StartTransaction())
+            {
+                ((Group)tr.GetObject(GroupNamed("Added").ObjectId, OpenMode.ForWrite)).Name = "Renamed";
+                tr.Commit();
+            }
+            Assert.Equal(new[] { "Renamed" }, Rows);
         }
 
         [Fact]

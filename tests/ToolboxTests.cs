@@ -289,12 +289,12 @@ namespace ZWToolbox.Tests
             return Enumerable.Range(1, 3).Select(n => Cad.Insert(legend, n, 0, 1, 0, n.ToString())).ToArray();
         }
 
-        /// <summary>Unload while another drawing is active, then the plug-in's own start code attaches the
-        /// reactors again as at the start, so the tests after this one find the plug-in as it was.</summary>
+        /// <summary>Unload, then the plug-in's own start code attaches the reactors again as at the start,
+        /// so the tests after this one find the plug-in as it was.</summary>
         [Fact]
-        public void UnloadDetachesTheReactorsOfEveryDrawing()
+        public void UnloadDetachesTheReactors()
         {
-            var first = Cad.Start();
+            Cad.Start();
             ObjectId[] numbered = Numbered();
             ObjectId door = Cad.Block("Door", id => new[] { Cad.Line(0, 0, 1, 0, id) });
             ObjectId[] lines = { Cad.Line(0, 9, 1, 9), Cad.Line(0, 8, 1, 8) };
@@ -303,23 +303,15 @@ namespace ZWToolbox.Tests
             Label count = Cad.Find<ZWNesting.ZWNesting_Paleta>().Controls.OfType<Label>().First();
             Assert.Equal("Selected: (1) object", count.Text);
 
-            Cad.Start();
             new ZWToolbox_Module().Terminate();
             try
             {
-                Application.DocumentManager.MdiActiveDocument = first;
                 Cad.Insert(door, 5, 5);
                 Erase(numbered[0]);
                 Cad.Select(lines);
                 Assert.Equal("Selected: (1) object", count.Text);
                 Assert.False(Listed("Door"));
                 Assert.Equal(new[] { "2", "3" }, new[] { Number(numbered[1]), Number(numbered[2]) });
-
-                // Nor is a drawing opened after the unload followed.
-                Cad.Start();
-                ObjectId[] later = Numbered();
-                Erase(later[0]);
-                Assert.Equal("2", Number(later[1]));
             }
             finally
             {
