@@ -181,13 +181,17 @@ namespace BM
         {
             //// View was changed - application is creating new window based on data from database
             IsUpdatingView = true;
-
-            if (obj is BlockReference)
-                Updated((BlockReference)obj, tr);
-            else if (obj is BlockTableRecord)
-                Updated((BlockTableRecord)obj, tr);
-
-            IsUpdatingView = false;
+            try
+            {
+                if (obj is BlockReference)
+                    Updated((BlockReference)obj, tr);
+                else if (obj is BlockTableRecord)
+                    Updated((BlockTableRecord)obj, tr);
+            }
+            finally
+            {
+                IsUpdatingView = false;
+            }
         }
 
         private static void Updated(BlockReference block, Transaction tr)
@@ -509,7 +513,6 @@ namespace BM
                 }
                 finally
                 {
-                    IsUpdatingView = false;
                     if(isstartedtran)
                         tr.Dispose();
                 }
