@@ -19,8 +19,7 @@ namespace EVBERO.Properties
         {
             get
             {
-                bool flag = object.ReferenceEquals(Resources.resourceMan, null);
-                if (flag)
+                if (object.ReferenceEquals(Resources.resourceMan, null))
                 {
                     ResourceManager resourceManager = new ResourceManager("EVBERO.Properties.Resources", typeof(Resources).Assembly);
                     Resources.resourceMan = resourceManager;
