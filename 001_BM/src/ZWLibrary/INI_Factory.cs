@@ -113,7 +113,7 @@ namespace ZWLibrary
             return true;
         }
 
-        private string CommentLine(string line)
+        private string CutComment(string line)
         {
             //отрезать комментарии ;...
             if (line.IndexOf(COMMENTSYMBOL) > -1)
@@ -141,7 +141,7 @@ namespace ZWLibrary
         {
             foreach (var raw in content)
             {
-                string line = CommentLine(raw);
+                string line = CutComment(raw);
                 //пропустить пустые строки
                 if (string.IsNullOrEmpty(line))
                     continue;

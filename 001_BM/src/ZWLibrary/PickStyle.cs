@@ -23,8 +23,7 @@ namespace ZWLibrary
         PickStyle.modes _mem;
         internal PickStyle()
         {
-            int value = (int)new ZWVariable(_NAME).GetAsInt();
-            _mem = (modes)value;
+            _mem = (modes)new ZWVariable(_NAME).GetAsInt();
         }
         internal void SetMode(PickStyle.modes mode)
         {

@@ -53,13 +53,13 @@ namespace ZWLibrary
                 foreach (var blockname in _blocknames)
                 {
                     // The block table indexer throws for a name not in the table.
-                    ObjectId blockTableId = (tr.GetObject(db.BlockTableId,
+                    ObjectId blockId = (tr.GetObject(db.BlockTableId,
 
                                                      OpenMode.ForRead) as BlockTable)[blockname];
 
                     // Open Block Table Record for read
 
-                    BlockTableRecord block = tr.GetObject(blockTableId, OpenMode.ForRead) as BlockTableRecord;
+                    BlockTableRecord block = tr.GetObject(blockId, OpenMode.ForRead) as BlockTableRecord;
                     // A record that is not a block stops the whole selection; the transaction is
                     // committed before the throw.
                     if (block == null)
@@ -70,9 +70,7 @@ namespace ZWLibrary
 
                     // Both nested and direct references are included, so references inside other
                     // blocks are returned too.
-                    ObjectIdCollection TableBlockRecIdCollection = block.GetBlockReferenceIds(true, true);
-
-                    returns.Add(TableBlockRecIdCollection);
+                    returns.Add(block.GetBlockReferenceIds(true, true));
 
 
                 }
@@ -91,12 +89,12 @@ namespace ZWLibrary
             return GetIds();
         }
 
-        internal void Add(string p)
+        internal void Add(string blockName)
         {
             if (_blocknames == null)
                 _blocknames = new List<string>();
 
-            _blocknames.Add(p);
+            _blocknames.Add(blockName);
            
         }
 
