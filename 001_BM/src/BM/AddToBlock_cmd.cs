@@ -14,7 +14,7 @@ namespace BM
             AddToBlock_cmd cmd = new AddToBlock_cmd();
             cmd.Evaluate();
         }
-        internal AddToBlock_cmd() { runer = new BlockEntityIncluder(); }
+        internal AddToBlock_cmd() { runner = new BlockEntityIncluder(); }
         protected override string cmdName()
         { return "BlockManager:AddToBlock"; }
         protected override ErrorStatus Initialize()
@@ -70,11 +70,11 @@ namespace BM
         /// </summary>
         protected override void Finalize()
         {
-            if (runer.Status == ErrorStatus.NotUniformlyScaledBlock)
+            if (runner.Status == ErrorStatus.NotUniformlyScaledBlock)
             {
                 ZWPrinter.Print(Texts.get("IDS_Failed_On_NotUniformScaledBlock"));
             }
-            else if (runer.Status == ErrorStatus.OK)
+            else if (runner.Status == ErrorStatus.OK)
             { new Entities(_items).Erase(); }
 
             // Base Finalize closes the undo mark opened in Initialize and must still run.

@@ -44,7 +44,7 @@ namespace BM
             // Clears the remembered pre-edit text.
             _mem = "";
             ensureTagColumn();
-            ensureTexColumn();
+            ensureTextColumn();
             ensureCountColumn();
         }
 
@@ -54,7 +54,7 @@ namespace BM
             Columns[TAG].ReadOnly = true;
             Columns[TAG].Width = 150;
         }
-        private void ensureTexColumn()
+        private void ensureTextColumn()
         {
             Columns.Add(TEXT, Texts.get("IDS_TextString"));
             Columns[TEXT].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;

@@ -34,8 +34,8 @@ namespace BM
 
         private void insertNewItems()
         {
-            var eMatches = BlockFactory.ByReference(BaseRef, _tr).GetEnumerator();
-            NewDef.Insert(eMatches);
+            var baseEntities = BlockFactory.ByReference(BaseRef, _tr).GetEnumerator();
+            NewDef.Insert(baseEntities);
         }
 
         private void moveNewItems()
@@ -54,10 +54,10 @@ namespace BM
 
         private Matrix3d getDisplacement()
         {
-            var block1 = BlockFactory.ByReference(BaseRef, _tr);
+            var baseDef = BlockFactory.ByReference(BaseRef, _tr);
             // Moves the copied entities by NewDef's origin minus the base block's origin, e.g.
             // (10,0,0) minus (2,0,0) gives a move of (8,0,0).
-            return Matrix3d.Displacement(NewDef.Origin - block1.Origin);
+            return Matrix3d.Displacement(NewDef.Origin - baseDef.Origin);
         }
     }
 }

@@ -20,16 +20,16 @@ namespace BM
 
         private void cloneDefinition()
         {
-            var baseDef = BlockReferenceExtender.EffectiveName(_tr.GetObject(BaseRef, OpenMode.ForRead) as BlockReference, _tr);
+            var baseName = BlockReferenceExtender.EffectiveName(_tr.GetObject(BaseRef, OpenMode.ForRead) as BlockReference, _tr);
             // When the names already match, nothing is copied and the existing definition is
             // reused.
-            if (baseDef.Equals(NewName)) return;
+            if (baseName.Equals(NewName)) return;
             var db = Application.DocumentManager.MdiActiveDocument.Database;
             var bt = _tr.GetObject(db.BlockTableId, OpenMode.ForRead) as BlockTable;
             // When the base name is missing from the block table, nothing is copied and the parent
             // works with whatever NewName already holds.
-            if (!bt.Has(baseDef)) return;
-            var def = _tr.GetObject(bt[baseDef], OpenMode.ForRead) as BlockTableRecord;
+            if (!bt.Has(baseName)) return;
+            var def = _tr.GetObject(bt[baseName], OpenMode.ForRead) as BlockTableRecord;
             var bd = db.Wblock(def.ObjectId);
             using (bd)
             {

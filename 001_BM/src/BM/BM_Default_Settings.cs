@@ -13,10 +13,10 @@ namespace BM
         /// </summary>
         public BM_Default_Settings()
         {
-            var currentCultureNumberFormatInfo = CultureInfo.InstalledUICulture.NumberFormat;
+            var installedCultureNumberFormat = CultureInfo.InstalledUICulture.NumberFormat;
 
             _decprecision = 3;
-            _decseparator = currentCultureNumberFormatInfo.NumberDecimalSeparator;
+            _decseparator = installedCultureNumberFormat.NumberDecimalSeparator;
         }
     }
 }

@@ -14,11 +14,11 @@ namespace BM
 
         internal static bool Has(string name)
         {
-            if (_excluded == null) { Initalize(); }
+            if (_excluded == null) { Initialize(); }
             return _excluded.Contains(name);
         }
 
-        private static void Initalize()
+        private static void Initialize()
         {
             _excluded = new List<string>();
             _excluded.Add("_ZCAD_DYNDIM_ARROWDOT_ZCAD");

@@ -35,13 +35,13 @@ namespace BM
             // the new colour, not just the selected one.
             foreach (var element in def)
             {
-                var eReference = tr.GetObject(element, OpenMode.ForWrite) as Entity;
-                if (eReference is MText)
+                var entity = tr.GetObject(element, OpenMode.ForWrite) as Entity;
+                if (entity is MText)
                 {
-                    var mtext = (MText) eReference;
+                    var mtext = (MText) entity;
                     // Inline colour codes in MText would override the entity colour, so they are
                     // stripped first.
-                    mtext.RemoveColorFormating();
+                    mtext.RemoveColorFormatting();
                     mtext.Color = Color;
                     var temp = mtext.Contents;
                     continue;
@@ -49,20 +49,20 @@ namespace BM
 
                 // Definition attributes are skipped here; the reference's own attribute objects
                 // are coloured above.
-                if (eReference is AttributeDefinition)
+                if (entity is AttributeDefinition)
                     continue;
 
-                if (eReference is BlockReference)
+                if (entity is BlockReference)
                 {
                     // A nested reference is handled recursively with the same transaction, so
                     // circular nesting would never stop.
-                    var a = new BM_ForceColor(element) { tr = tr, Color = Color };
-                    a.Evaluate();
-                    eReference.Color = Color;
+                    var nested = new BM_ForceColor(element) { tr = tr, Color = Color };
+                    nested.Evaluate();
+                    entity.Color = Color;
                     continue;
                 }
 
-                eReference.Color = Color;
+                entity.Color = Color;
             }
         }
     }

@@ -10,12 +10,12 @@ namespace BM
 {
     /// <summary>
     /// Shared flow for commands that apply a BlockEntityIncEx to one block reference and a set of
-    /// entities; a subclass fills runer, _refId and _items.
+    /// entities; a subclass fills runner, _refId and _items.
     /// </summary>
     public class BM_IncluderExcluder_cmd : BM_ref_cmd
     {
         protected ObjectIdCollection _items  = new ObjectIdCollection();
-        public BlockEntityIncEx runer;
+        public BlockEntityIncEx runner;
         
         protected void Evaluate( )
         {
@@ -24,10 +24,10 @@ namespace BM
                     if( !IsInitialized() )
                         return;
                     
-                    // Reference and Items must be set before runer.Evaluate is called.
-                    runer.Reference = _refId;
-                    runer.Items = _items;
-                    runer.Evaluate();
+                    // Reference and Items must be set before runner.Evaluate is called.
+                    runner.Reference = _refId;
+                    runner.Items = _items;
+                    runner.Evaluate();
                     
                     Finalize();
                 }
@@ -43,7 +43,7 @@ namespace BM
         {
             if( _refId.IsNull)
                 return false;
-            if( runer == null)
+            if( runner == null)
                 return false;
             
             return true;

@@ -19,7 +19,7 @@ namespace BM
     class BasePointModificator
     {
         ObjectId _refId;
-        Point3d _p;
+        Point3d _newOrigin;
         BlockTableRecord _def;
 
 
@@ -30,11 +30,11 @@ namespace BM
         public Point3d NewOrigin
         {
             get{
-                return _p;
+                return _newOrigin;
             }
             set
             {
-                _p = value;
+                _newOrigin = value;
             }
         }
         

@@ -9,7 +9,7 @@ namespace BM
 {
     public class BasePointModificator_cmd : BM_ref_cmd
     {
-        private Point3d _px;
+        private Point3d _basePoint;
 
         [CommandMethod("BlockManager:ReBase")]
         public void Evaluate()
@@ -22,7 +22,7 @@ namespace BM
             {
                 if (!IsInitialized())
                     return;
-                new BasePointModificator() { Reference = _refId, NewOrigin = _px }.Evaluate();
+                new BasePointModificator() { Reference = _refId, NewOrigin = _basePoint }.Evaluate();
                 Finalize();
             }
             catch (Exception e)
@@ -43,13 +43,13 @@ namespace BM
         /// <summary>
         /// Any exception from the point prompt, including a cancel, is reported as UserBreak.
         /// </summary>
-        private ErrorStatus askForBasePoint(string p)
+        private ErrorStatus askForBasePoint(string prompt)
         {
             try
             {
-                PointSelector ctr = new PointSelector(p);
-                ctr.Evaluate();
-                _px = ctr.Selected;
+                PointSelector selector = new PointSelector(prompt);
+                selector.Evaluate();
+                _basePoint = selector.Selected;
                 return ErrorStatus.OK;
             }
             catch (Exception)
@@ -60,7 +60,7 @@ namespace BM
             if (_refId.IsValid == false) return false;
             // A Point3d is a value type, so the nullable wrapper is never null here; only the
             // reference id check can fail.
-            Point3d? c = _px;
+            Point3d? c = _basePoint;
             if (c == null) return false;
             return true;
         }

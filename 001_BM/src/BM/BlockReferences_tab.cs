@@ -200,9 +200,9 @@ namespace BM
                 return;
 
             BM_Mediator.IsUpdatingView = true;
-            var _attributes = BM_BlocksFinder.Read(ids);
+            var dtos = BM_BlocksFinder.Read(ids);
 
-            _attributes_grid.Selected(_attributes);
+            _attributes_grid.Selected(dtos);
             BM_Mediator.IsUpdatingView = false;
 
         }
@@ -282,10 +282,10 @@ namespace BM
                 var ids = _references_grid.GetSelected();
                 // Only the edited tag is changed. The old and new texts are passed along with all
                 // selected references.
-                var calculated = new List<String>() { _attributes_grid.SelTag };
+                var tags = new List<String>() { _attributes_grid.SelTag };
                 string old = _attributes_grid.GetOldText();
                 string txt = _attributes_grid.SelText;
-                BM_Mediator.ModifyAttributes(ids, calculated, old, txt);
+                BM_Mediator.ModifyAttributes(ids, tags, old, txt);
             }
             catch (System.Exception ex)
             {

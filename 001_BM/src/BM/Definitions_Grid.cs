@@ -123,8 +123,8 @@ namespace BM
             try
             {
                 setExplodable(row, definition.Explodable);
-                // The displayed name comes from EfectiveName rather than Name.
-                setName(row, definition.EfectiveName());
+                // The displayed name comes from EffectiveName rather than Name.
+                setName(row, definition.EffectiveName());
             }
             catch (Exception ex)
             {

@@ -61,8 +61,8 @@ namespace BM
                 DataGridViewTextBoxCell textCell = this.CurrentCell as DataGridViewTextBoxCell;
                 if (textCell != null && textCell.Value != null)
                 {
-                    int lenght = textCell.Value.ToString().Length;
-                    return this.SetCursorPosition(lenght);
+                    int length = textCell.Value.ToString().Length;
+                    return this.SetCursorPosition(length);
                 }
             }
 

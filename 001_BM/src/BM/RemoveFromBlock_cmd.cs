@@ -20,7 +20,7 @@ namespace BM
         }
         internal RemoveFromBlock_cmd( )
         {
-            runer = new BlockEntityExcluder();
+            runner = new BlockEntityExcluder();
         }
         protected override ErrorStatus Initialize()
         {

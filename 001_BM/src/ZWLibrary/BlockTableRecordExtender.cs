@@ -27,7 +27,7 @@ namespace ZWLibrary
         /// dynamic block's name, otherwise its own name. Reads in a transaction of its own, since
         /// callers may have none.
         /// </summary>
-        public static string EfectiveName(this BlockTableRecord definition)
+        public static string EffectiveName(this BlockTableRecord definition)
         {
             if (!definition.IsAnonymous || definition.Database == null)
                 return definition.Name;

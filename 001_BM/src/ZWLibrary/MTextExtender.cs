@@ -13,7 +13,7 @@ namespace ZWLibrary
         /// so the entity's own colour shows. The MText must be open for write.
         /// For example "\C1;Red \c16711680;text" becomes "Red text"; an escaped "\\C1;" stays.
         /// </summary>
-        public static void RemoveColorFormating(this MText mtext)
+        public static void RemoveColorFormatting(this MText mtext)
         {
             string contents = mtext.Contents;
             if (string.IsNullOrEmpty(contents))

@@ -17,15 +17,15 @@ namespace BM.Commands
             var psr = editor.SelectImplied();
             if (psr.Value == null)
             {
-                var info = SSGet.Select(Texts.get("IDS_ZoomSelectedcmd_NothingSelected_Error"));
+                var selection = SSGet.Select(Texts.get("IDS_ZoomSelectedcmd_NothingSelected_Error"));
                 // An empty or cancelled selection only prints a blank line and does not zoom.
-                if (info == null || info.Count == 0) ZWPrinter.Print("");
-                else Run(info);
+                if (selection == null || selection.Count == 0) ZWPrinter.Print("");
+                else Run(selection);
                 return;
             }
             // Copies the ids into the collection type that Zoom.Objects takes.
-            var hash = new ObjectIdCollection(psr.Value.GetObjectIds());
-            Run(hash);
+            var ids = new ObjectIdCollection(psr.Value.GetObjectIds());
+            Run(ids);
         }
 
         public static void Run(ObjectIdCollection items)

@@ -183,7 +183,7 @@ namespace BM.Services
 
         public static BM.Model.BM_DefinitionDTO Read(BlockTableRecord block)
         {
-            return new BM.Model.BM_DefinitionDTO(block.Handle.ToString(), block.EfectiveName(), block.Explodable);
+            return new BM.Model.BM_DefinitionDTO(block.Handle.ToString(), block.EffectiveName(), block.Explodable);
         }
     }
 }
