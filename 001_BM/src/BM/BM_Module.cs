@@ -26,7 +26,7 @@ namespace BM
             BM_Mediator.Add(_bmpanel);
             _bmpanel.Refresh();
         }
-        public static void Disble()
+        public static void Disable()
         { BM_Module_mem.Disable(); }
         public static void Enable()
         { BM_Module_mem.Enable(); }

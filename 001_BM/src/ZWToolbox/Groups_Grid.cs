@@ -26,7 +26,7 @@ namespace ZWToolbox
         /// Reuses saved columns when a saved state exists; otherwise builds ID, Name, Selectable
         /// and Description in that order.
         /// </summary>
-        public static void InitGoupColumns(this DataGridView grid)
+        public static void InitGroupColumns(this DataGridView grid)
         {
             if (Groups_ColumnState_mem.IsInitialized())
             {
@@ -84,17 +84,16 @@ namespace ZWToolbox
         {
             _isInitializing = true;
             grid.Rows.Clear();
-            grid.InitGropus();
+            grid.InitGroups();
             _isInitializing = false;
         }
         /// <summary>
         /// Adds one row per entry in the group dictionary, keeping dictionary order.
         /// </summary>
-        public static void InitGropus(this DataGridView grid)
+        public static void InitGroups(this DataGridView grid)
         {
             var doc = ZwSoft.ZwCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             var acDb = doc.Database;
-            var ed = doc.Editor;
             using (var tr = acDb.TransactionManager.StartTransaction())
             {
                 var groupdictionary = (DBDictionary)tr.GetObject(acDb.GroupDictionaryId, OpenMode.ForRead);
@@ -220,11 +219,10 @@ namespace ZWToolbox
         /// </summary>
         public static ObjectId GetId(this DataGridView grid, DataGridViewCell cell)
         {
-            var cellPos = grid.Rows[cell.RowIndex].Cells[ID_NAME];
-            if (cellPos.Value == null)
+            var idCell = grid.Rows[cell.RowIndex].Cells[ID_NAME];
+            if (idCell.Value == null)
                 return ObjectId.Null;
-            var wzid = new ZWObjectId($"{cellPos.Value.ToString()}");
-            return wzid.Id();
+            return new ZWObjectId($"{idCell.Value.ToString()}").Id();
 
         }
         public static ObjectId GetId(this DataGridView grid, DataGridViewRow row)
@@ -249,7 +247,6 @@ namespace ZWToolbox
                     // Throws if the cell is empty; the catch below then prints the error and
                     // nothing is committed.
                     group.Name = cell.Value.ToString();
-                    bool an = group.IsAnonymous;
                     tr.Commit();
                 }
             }
@@ -271,8 +268,7 @@ namespace ZWToolbox
                     var group = (Group)tr.GetObject(groupId, OpenMode.ForWrite);
                     // An emptied cell throws here in the same way, and the description is left
                     // unchanged.
-                    string description = cell.Value.ToString();
-                    group.Description = description;
+                    group.Description = cell.Value.ToString();
                     tr.Commit();
                 }
             }

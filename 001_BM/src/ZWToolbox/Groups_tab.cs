@@ -14,7 +14,7 @@ namespace ZWToolbox
         public Groups_tab()
         {
             InitializeComponent();
-            Groups_Grid.InitGoupColumns(_groups_grid);
+            Groups_Grid.InitGroupColumns(_groups_grid);
 
             // set tooltips
             _toolTip.SetToolTip(_createGroup_btn, ZWToolboxText.Get("IDS_CreateGroupButtonTooltip"));

@@ -21,8 +21,8 @@ namespace ZWToolbox
         protected override void Evaluate()
         {
             // Each chosen group has the same selected items excluded from it.
-            foreach (ObjectId group in _groups)
-                GroupExpander.Exclude(GroupFactory.Get(group), _items);
+            foreach (ObjectId groupId in _groups)
+                GroupExpander.Exclude(GroupFactory.Get(groupId), _items);
         }
     }
 }

@@ -42,7 +42,7 @@ namespace ZWToolbox
             _ps.Dock = DockSides.Left;
             _ps.TitleBarLocation = PaletteSetTitleBarLocation.Right;
             _ps.Style =  PaletteSetStyles.ShowCloseButton | PaletteSetStyles.ShowPropertiesMenu | PaletteSetStyles.ShowAutoHideButton | PaletteSetStyles.ShowTabForSingle | PaletteSetStyles.Snappable | PaletteSetStyles.UsePaletteNameAsTitleForSingle;
-            _ps.DockEnabled = (DockSides)(DockSides.Left | DockSides.Right);            
+            _ps.DockEnabled = DockSides.Left | DockSides.Right;            
             _ps.EnableTransparency(true);
             _ps.Size = new System.Drawing.Size(435, 500);
             _ps.StateChanged += new PaletteSetStateEventHandler(OnPaletteClose);
@@ -60,7 +60,7 @@ namespace ZWToolbox
             if (e.NewState == StateEventIndex.Hide)
             {
                 Disable();
-                BM.BM_Module.Disble();
+                BM.BM_Module.Disable();
                 GM.GM_Module.Disable();
             }
         }

@@ -62,8 +62,8 @@ namespace ZWToolbox
             // true means exact match, so only Viewport entities themselves can be picked.
             opt.AddAllowedClass(typeof(Viewport), true);
 
-            var factory = App.DocumentManager.MdiActiveDocument.Editor;
-            var res = factory.GetEntity(opt);
+            var ed = App.DocumentManager.MdiActiveDocument.Editor;
+            var res = ed.GetEntity(opt);
 
             // Any non-OK result, Escape included, is reported as Cancel.
             if (res.Status != PromptStatus.OK) return ErrorStatus.Cancel;
