@@ -159,17 +159,14 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 
     public struct DBDictionaryEntry
     {
-        /// <summary>The entry's object id, also as the public field some callers read.</summary>
-        public ObjectId m_value;
-
         public DBDictionaryEntry(string key, ObjectId value)
         {
             Key = key;
-            m_value = value;
+            Value = value;
         }
 
         public string Key { get; }
-        public ObjectId Value => m_value;
+        public ObjectId Value { get; }
     }
 
     /// <summary>Named objects, keys ignoring case, enumerated in key order.</summary>

@@ -61,7 +61,7 @@ namespace GM
                 return;
             }
 
-            if (!IsInitalized())
+            if (!IsInitialized())
             {
                 Finalize();
                 return;
@@ -111,7 +111,7 @@ namespace GM
         /// Both the entities to append and the target groups must be present before anything is
         /// written.
         /// </summary>
-        bool IsInitalized()
+        bool IsInitialized()
         {
             if (_items == null || _items.Count == 0)
             {

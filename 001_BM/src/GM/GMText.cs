@@ -41,8 +41,8 @@ namespace GM
             {
                 // The path is built from this assembly's folder, so GMLP.dll must be deployed
                 // beside it.
-                Assembly a = Assembly.UnsafeLoadFrom(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\GMLP.dll");
-                resourceManager = new ResourceManager("LP.Properties.Resources", a);
+                Assembly assembly = Assembly.UnsafeLoadFrom(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\GMLP.dll");
+                resourceManager = new ResourceManager("LP.Properties.Resources", assembly);
             }
             catch (Exception exc)
             {

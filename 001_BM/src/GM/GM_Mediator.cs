@@ -80,22 +80,22 @@ namespace GM
         /// <summary>
         /// Mirrors the module flag so the panel can ask whether it is switched off.
         /// </summary>
-        private static bool _isPanelDidsabled = false;
+        private static bool _isPanelDisabled = false;
         internal static void Disable()
         {
             GM_Module_mem.Disable();
-            _isPanelDidsabled = true;
+            _isPanelDisabled = true;
         }
 
         internal static bool IsPanelDisabled()
         {
-            return _isPanelDidsabled;
+            return _isPanelDisabled;
         }
 
         internal static void Enable()
         {
             GM_Module_mem.Enable();
-            _isPanelDidsabled = false;
+            _isPanelDisabled = false;
         }
 
         /// <summary>

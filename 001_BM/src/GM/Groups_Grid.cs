@@ -117,8 +117,6 @@ namespace GM
         {
             // The group is identified by its handle string in the hidden ID column; GetId turns it
             // back into an ObjectId.
-            var stamp = data.Name;
-
             Rows[row].Cells[ID_NAME].Value = data.Id.Handle.ToString();
             Rows[row].Cells[NAME].Value = data.Name;
             Rows[row].Cells[DESCRIPTION].Value = data.Description;
@@ -210,21 +208,18 @@ namespace GM
                 // Every row holding this group is updated, not only the first.
                 if (group.ObjectId.Equals(GetId(row)))
                 {
-                    displayed(row, group);
+                    displayInRow(row, group);
 
                 }
             }
 
         }
 
-        private void displayed(DataGridViewRow row, ZwSoft.ZwCAD.DatabaseServices.Group group)
+        private void displayInRow(DataGridViewRow row, ZwSoft.ZwCAD.DatabaseServices.Group group)
         {
 
             try
             {
-                var isRead = group.IsNewObject;
-                var name = group.Name;
-
                 row.Cells[NAME].Value = group.Name;
                 row.Cells[DESCRIPTION].Value = group.Description;
                 row.Cells[SELECTABLE].Value = group.Selectable;
@@ -238,7 +233,7 @@ namespace GM
 
         }
 
-        public void InitGoupColumns()
+        public void InitGroupColumns()
         {
             // Reuses the remembered columns when present, so the default layout and widths below
             // apply only the first time.
@@ -416,9 +411,9 @@ namespace GM
         public void ReSetDescription(DataGridViewCell cell)
         {
             if (cell.Value == null) return;
-            var name = cell.Value.ToString();
+            var description = cell.Value.ToString();
 
-            GM_Mediator.SetDescription(GetId(cell), name);
+            GM_Mediator.SetDescription(GetId(cell), description);
 
         }
 
@@ -428,10 +423,10 @@ namespace GM
             {
                 // The cast assumes the checkbox cell holds a Boolean; a null value would throw
                 // here.
-                var visible = (Boolean)cell.Value;
+                var selectable = (Boolean)cell.Value;
 
 
-                GM_Mediator.SetSelectable(GetId(cell), visible);
+                GM_Mediator.SetSelectable(GetId(cell), selectable);
             }
         }
 

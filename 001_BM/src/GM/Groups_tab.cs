@@ -28,7 +28,7 @@ namespace GM
 
             // Groups_Grid.Texts is static and is assigned on the line above, so every grid shares
             // the latest provider.
-            _groups_grid.InitGoupColumns(); // д.б. после того, как текст установ.
+            _groups_grid.InitGroupColumns(); // д.б. после того, как текст установ.
 
             _toolTip.SetToolTip(_create_img, Texts.get("IDS_CreateGroupButtonTooltip"));
             _toolTip.SetToolTip(_explode_img, Texts.get("IDS_ExplodeGroupButtonTooltip"));
@@ -80,9 +80,9 @@ namespace GM
                     return;
                 }
 
-                var cll = _groups_grid.
+                var cell = _groups_grid.
                     Rows[e.RowIndex].Cells[e.ColumnIndex];
-                _groups_grid.OnCellChanged(cll);
+                _groups_grid.OnCellChanged(cell);
             }
             catch (System.Exception ee)
             {

@@ -21,7 +21,7 @@ namespace GM.Model
         foreach (Z.DatabaseServices.DBDictionaryEntry entry in (Z.DatabaseServices.DBDictionary)tr.GetObject(db.GroupDictionaryId, Z.DatabaseServices.OpenMode.ForRead))
         {
           // Only the id is taken; groups are not opened here.
-          Z.DatabaseServices.ObjectId id = entry.m_value;
+          Z.DatabaseServices.ObjectId id = entry.Value;
           groups.Add(id);
         }
         return groups;

@@ -10,9 +10,9 @@ namespace GM.Model
     public GroupsDataToDisplay()
     {
     }
-    public GroupsDataToDisplay(List<GroupDataToDisplay> v)
+    public GroupsDataToDisplay(List<GroupDataToDisplay> rows)
     {
-      AddRange(v);
+      AddRange(rows);
     }
   }
 }
