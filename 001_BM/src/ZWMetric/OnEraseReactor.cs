@@ -53,18 +53,18 @@ namespace ZWMetric
                     if (!name.Equals(setts.ArealDescription) && !name.Equals(setts.LinearDescription) && !name.Equals(setts.CountDescription))
                         return;
                     //получить номер удаленного блока
-                    var des = new Description(dbo.ObjectId);
+                    var erasedDescription = new Description(dbo.ObjectId);
                     // The erased block is read for its number; 0 means unnumbered and nothing is
                     // shifted.
-                    var nr = des.AutoNr;
+                    var nr = erasedDescription.AutoNr;
                     if (nr == 0)
                         return;
 
                     //перебрать все блоки описания и поменять их порядковый номер
                     foreach (var el in new ZWMetric_AllDescriptions().Get())
                     {
-                        var des2 = new Description((ObjectId)el);
-                        des2.DecrementAutoNrAfter(nr);
+                        var description = new Description((ObjectId)el);
+                        description.DecrementAutoNrAfter(nr);
                     }
 
                     // The Lisp side is told about the renumbering after the blocks change.

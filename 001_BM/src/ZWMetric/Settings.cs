@@ -121,11 +121,11 @@ namespace ZWMetric
             }
         }
 
-        private string Description(string p)
+        private string Description(string templatePath)
         {
             // The block name is the template file name without folder or extension:
             // "C:\\t\\Areal.dwg" gives "Areal".
-            return System.IO.Path.GetFileNameWithoutExtension(p);
+            return System.IO.Path.GetFileNameWithoutExtension(templatePath);
         }
 
         /// <summary>

@@ -25,8 +25,8 @@ namespace ZWNesting
         /// </summary>
         /// <param name="id">object id</param>
         /// <param name="copies">число копий</param>
-        /// <param name="allowcheck">записать истину</param>
-        internal static void SaveParameters(ObjectId id, int copies,bool allowcheck)
+        /// <param name="rotable">записать истину</param>
+        internal static void SaveParameters(ObjectId id, int copies,bool rotable)
         {
             // The record is a flat list of tag and value pairs after the app name; Copies and
             // Rotable find a value by scanning for its tag and reading the next item, so each tag
@@ -37,7 +37,7 @@ namespace ZWNesting
                 new TypedValue((int) DxfCode.ExtendedDataAsciiString, _COUNT),
                 new TypedValue((int) DxfCode.ExtendedDataInteger16, (short)copies),
                 new TypedValue((int) DxfCode.ExtendedDataAsciiString, _ROTABLE),
-                new TypedValue((int) DxfCode.ExtendedDataInteger16, (short)(allowcheck ? 1 : 0))
+                new TypedValue((int) DxfCode.ExtendedDataInteger16, (short)(rotable ? 1 : 0))
             }); //данные для записи - имя, число штук, разрешение поворота
 
             // Data is stored under the same application name that Copies and Rotable read back.

@@ -62,11 +62,11 @@ namespace ZWNesting
                 return err;
             }
             // A cancelled or failed pick returns a non-OK status, so Run never calls evaluate.
-            var ind = Application.DocumentManager.MdiActiveDocument.Editor.GetEntity(Texts.get("IDS_Entity_cmd_Select"));
-            if (ind.Status != PromptStatus.OK)
+            var result = Application.DocumentManager.MdiActiveDocument.Editor.GetEntity(Texts.get("IDS_Entity_cmd_Select"));
+            if (result.Status != PromptStatus.OK)
                 return ErrorStatus.NotThatKindOfClass;
 
-            _id = ind.ObjectId;
+            _id = result.ObjectId;
 
             return ErrorStatus.OK;
         }
